@@ -1,0 +1,70 @@
+using UnityEngine;
+
+public class ExitApp : MonoBehaviour {
+
+	public GameObject exitApp = null;
+	public static ExitApp current;
+	private bool IsOpenExitGame;
+	private bool IsClickEscapsHomepause;
+	void Awake(){
+		current = this;
+		IsOpenExitGame = true;
+		IsClickEscapsHomepause =false;
+	}
+	public bool GetIsOpenExitGame {
+		get{ return IsOpenExitGame; }
+		set{ IsOpenExitGame = value; }
+	}
+	public bool GetIsClickEscapsHomepause {
+		
+		set{ IsClickEscapsHomepause = value; }
+	}
+	// Update is called once per frame
+	void Update () {
+		// Escape opens the exit prompt while IsOpenExitGame is true; otherwise it asks Control for
+		// the home pause, but only when that was enabled.
+		if (IsOpenExitGame) {
+			SetExitAPP ();
+		} else {
+			SetClickEscapsHomePause ();
+		}
+	}
+	
+	
+	
+	private void SetClickEscapsHomePause(){
+		if (Input.GetKey (KeyCode.Escape)) {
+			if(IsClickEscapsHomepause){
+			ControlStatic.getInstance().SetHomePause();
+			}
+			
+		}
+
+	}
+
+	private void SetExitAPP(){
+
+		// GetKey stays true on every frame while Escape is held, so this runs repeatedly.
+		if (Input.GetKey (KeyCode.Escape)) {
+			
+		
+			ControlStatic.getInstance().SetIsOpenHomepause=false;
+			exitApp.SetActive (true);
+			// Game time stays frozen until NoClose sets it back to 1.
+			Time.timeScale = 0;
+		}
+		
+	}
+
+	public void YseExit(){
+
+
+		Application.Quit ();
+	}
+
+	// Touch event :click on no event
+	public void NoClose(){
+		exitApp.SetActive (false);
+		Time.timeScale = 1f;
+	}
+}
