@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
+using YGLanguage;
 
 public class Control : MonoBehaviour
 {

@@ -1,0 +1,123 @@
+// Stand-in for Unity's UI and events (UnityEngine.UI: Graphic, Text, Image, Button, ScrollRect,
+// Canvas; UnityEngine.Events: UnityEvent, UnityAction; UnityEngine.EventSystems): Unity is not on
+// this machine. A button's persistent calls are kept as a scene file would hold them and copied by
+// Instantiate. A click reaches onClick only where the button is active and interactable, its graphic
+// takes raycasts and no canvas above it is disabled, as in Unity.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    [Serializable]
+    public class PersistentCall
+    {
+        public Object target;
+        public string methodName;
+        public object argument;
+    }
+
+    [Serializable]
+    public class UnityEvent
+    {
+        [SerializeField] private List<PersistentCall> calls = new List<PersistentCall>();
+        private UnityAction listeners;
+
+        public void AddListener(UnityAction call) => listeners += call;
+
+        /// <summary>What the scene file would hold: a call of a method of an object, with its argument.</summary>
+        public void AddPersistentListener(Object target, string methodName, object argument = null) =>
+            calls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
+
+        public void Invoke()
+        {
+            foreach (PersistentCall call in calls)
+            {
+                if (call.target != null && !Messages.Call(call.target, call.methodName, call.argument))
+                {
+                    Debug.LogError("No method " + call.methodName + " on " + call.target.GetType().Name);
+                }
+            }
+            listeners?.Invoke();
+        }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler { }
+}
+
+namespace UnityEngine.UI
+{
+    using UnityEngine.Events;
+
+    public abstract class Graphic : Behaviour
+    {
+        public Color color = Color.white;
+        public bool raycastTarget = true;
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+    }
+
+    public class ScrollRect : Behaviour { }
+
+    public class Canvas : Behaviour { }
+
+    public class Button : Behaviour
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent { }
+
+        public bool interactable = true;
+        public Graphic targetGraphic;
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        /// <summary>Why a click would not reach onClick now, or null where it would.</summary>
+        public string ClickRefusal()
+        {
+            Graphic graphic = targetGraphic ?? GetComponent<Graphic>();
+            if (!gameObject.activeInHierarchy || !enabled)
+            {
+                return "not active";
+            }
+            if (!interactable)
+            {
+                return "not interactable";
+            }
+            if (graphic == null || !graphic.enabled || !graphic.raycastTarget)
+            {
+                return "its graphic takes no raycasts";
+            }
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                Canvas canvas = t.GetComponent<Canvas>();
+                if (canvas != null && !canvas.enabled)
+                {
+                    return "its canvas is hidden";
+                }
+            }
+            return null;
+        }
+
+        /// <summary>A tap on the button: onClick runs where the click rule lets it through.</summary>
+        public bool Click()
+        {
+            if (ClickRefusal() != null)
+            {
+                return false;
+            }
+            onClick.Invoke();
+            return true;
+        }
+    }
+}
