@@ -105,6 +105,7 @@ namespace UnityEngine
 
         internal void Attach(Component component)
         {
+            component.serial = ++Component.made;
             component.gameObject = this;
             components.Add(component);
         }
@@ -123,6 +124,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();
+        public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
         /// <summary>This object first, then its active children depth first.</summary>
         public T GetComponentInChildren<T>()
@@ -154,6 +156,9 @@ namespace UnityEngine
 
     public class Component : Object
     {
+        internal static long made;
+        /// <summary>The order in which components were made, newest highest.</summary>
+        internal long serial;
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
 

@@ -154,7 +154,7 @@ namespace UnityEngine
         /// </summary>
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity)
         {
-            List<Collider2D> colliders = Colliders().AsEnumerable().Reverse().ToList();
+            List<Collider2D> colliders = Colliders().OrderByDescending(c => c.serial).ToList();
             List<RaycastHit2D> hits = new List<RaycastHit2D>();
             float length = direction.magnitude < 1e-5f ? 0f : Math.Min(distance, 100f);
             for (float d = 0f; d <= length; d += 0.02f)

@@ -1,5 +1,5 @@
-// Stand-in for Unity's UI and events (UnityEngine.UI: Graphic, Text, Image, Button, ScrollRect,
-// Canvas; UnityEngine.Events: UnityEvent, UnityAction; UnityEngine.EventSystems): Unity is not on
+// Stand-in for Unity's UI and events (UnityEngine.UI: Graphic, Text, Image, Selectable, Button,
+// Toggle, ScrollRect, Canvas; UnityEngine.Events: UnityEvent, UnityAction; UnityEngine.EventSystems): Unity is not on
 // this machine. A button's persistent calls are kept as a scene file would hold them and copied by
 // Instantiate. A click reaches onClick only where the button is active and interactable, its graphic
 // takes raycasts and no canvas above it is disabled, as in Unity.
@@ -30,17 +30,26 @@ namespace UnityEngine.Events
         public void AddPersistentListener(Object target, string methodName, object argument = null) =>
             calls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
 
-        public void Invoke()
+        public void Invoke() => InvokeCalls(null);
+
+        /// <summary>A call without an argument of its own is passed the event's.</summary>
+        protected void InvokeCalls(object eventArgument)
         {
             foreach (PersistentCall call in calls)
             {
-                if (call.target != null && !Messages.Call(call.target, call.methodName, call.argument))
+                if (call.target != null && !Messages.Call(call.target, call.methodName, call.argument ?? eventArgument))
                 {
                     Debug.LogError("No method " + call.methodName + " on " + call.target.GetType().Name);
                 }
             }
             listeners?.Invoke();
         }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEvent
+    {
+        public void Invoke(T0 argument) => InvokeCalls(argument);
     }
 }
 
@@ -73,16 +82,12 @@ namespace UnityEngine.UI
 
     public class Canvas : Behaviour { }
 
-    public class Button : Behaviour
+    public class Selectable : Behaviour
     {
-        [Serializable]
-        public class ButtonClickedEvent : UnityEvent { }
-
         public bool interactable = true;
         public Graphic targetGraphic;
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
-        /// <summary>Why a click would not reach onClick now, or null where it would.</summary>
+        /// <summary>Why a click would not get through now, or null where it would.</summary>
         public string ClickRefusal()
         {
             Graphic graphic = targetGraphic ?? GetComponent<Graphic>();
@@ -108,6 +113,14 @@ namespace UnityEngine.UI
             }
             return null;
         }
+    }
+
+    public class Button : Selectable
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent { }
+
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
         /// <summary>A tap on the button: onClick runs where the click rule lets it through.</summary>
         public bool Click()
@@ -117,6 +130,27 @@ namespace UnityEngine.UI
                 return false;
             }
             onClick.Invoke();
+            return true;
+        }
+    }
+
+    public class Toggle : Selectable
+    {
+        [Serializable]
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        public bool isOn = true;
+        public ToggleEvent onValueChanged = new ToggleEvent();
+
+        /// <summary>A tap on the toggle: it switches and tells its new state, where the click rule lets it.</summary>
+        public bool Click()
+        {
+            if (ClickRefusal() != null)
+            {
+                return false;
+            }
+            isOn = !isOn;
+            onValueChanged.Invoke(isOn);
             return true;
         }
     }
