@@ -105,7 +105,7 @@ public static class GameScene
         Button button = levelButton.GetComponent<Button>();
         button.onClick.AddPersistentListener(levelButton.GetComponent<LevelScreenButton>(), "Click");
         control.prefLevelsScreenButtonRectTransform = (RectTransform)levelButton.transform;
-        GameObject videoButton = Prefab("Video Button", Vector3.zero, typeof(RectTransform), typeof(Image), typeof(Button), typeof(LevelScreenButton));
+        GameObject videoButton = Prefab("Video", Vector3.zero, typeof(RectTransform), typeof(Image), typeof(Button), typeof(LevelScreenButton));
         videoButton.GetComponent<Button>().onClick.AddPersistentListener(videoButton.GetComponent<LevelScreenButton>(), "ClickVido");
         control.prefLevelScreenButtonRectTransformLock = (RectTransform)videoButton.transform;
 

@@ -121,7 +121,7 @@ public static class Program
     private static string Label(Selectable selectable)
     {
         Text text = selectable.GetComponentInChildren<Text>();
-        return text != null && text.text.Length > 0 ? text.text : selectable.name;
+        return text != null && text.text.Length > 0 ? text.text : selectable.name.Replace("(Clone)", "");
     }
 
     /// <summary>The named button (by name, or by its text), or the GUI button of that text.</summary>
@@ -160,7 +160,7 @@ public static class Program
     }
 
     private static List<Selectable> Named(string name) => Player.Objects.SelectMany(o => o.GetComponents<Selectable>())
-        .Where(s => (s.name == name || Label(s) == name) && !IsPrefab(s.transform)).ToList();
+        .Where(s => (s.name.Replace("(Clone)", "") == name || Label(s) == name) && !IsPrefab(s.transform)).ToList();
 
     private static bool IsPrefab(Transform t) => t.root.name == "Prefabs";
 
@@ -199,6 +199,11 @@ public static class Program
             Console.WriteLine("  " + go.name + " (" + (int)point.x + ", " + (int)point.y + ")" + (string.IsNullOrEmpty(text) ? "" : " \"" + text.Replace("\n", "\\n") + "\"")
                 + (trigger != null ? " [" + trigger + "]" : ""));
         }
+        GameObject quad = Player.Objects.FirstOrDefault(o => o.activeInHierarchy && o.GetComponent<QuadScreenScaler>() != null);
+        RectTransform canvas = Player.Objects.Select(o => o.GetComponent<Canvas>()).Where(c => c != null).Select(c => c.transform).OfType<RectTransform>().FirstOrDefault();
+        Console.WriteLine("background: " + (quad != null ? "quad " + quad.transform.localScale.x.ToString("0.##") + " x " + quad.transform.localScale.y.ToString("0.##") + ", " : "")
+            + Player.Objects.Count(o => o.name.StartsWith("BG Tile(Clone)")) + " tiles"
+            + (canvas != null ? ", canvas " + canvas.sizeDelta.x.ToString("0.##") + " x " + canvas.sizeDelta.y.ToString("0.##") : ""));
         IEnumerable<GameObject> panels = Player.Objects.Where(o => o.activeInHierarchy && o.name.EndsWith("Panel"));
         Console.WriteLine("panels: " + string.Join(", ", panels.Select(p => p.name)));
         IEnumerable<Selectable> buttons = Player.Objects.SelectMany(o => o.GetComponents<Selectable>()).OfType<Selectable>().Where(s => s.ClickRefusal() == null);

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's runtime services (Time, Application, Screen, SystemInfo, Debug,
 // PlayerPrefs, Resources, TextAsset, JsonUtility, WWW, WWWForm): Unity is not on this machine.
 // PlayerPrefs are kept in a file under persistentDataPath (the PERSISTENT_DATA_PATH setting);
-// Resources are read from the Resources folder beside the program; WWW is real HTTP.
+// Resources are read from the Resources folder beside the program (or RESOURCES_PATH first); WWW is real HTTP.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -142,13 +142,15 @@ namespace UnityEngine
 
     public static class Resources
     {
-        /// <summary>The file of that name, whatever its extension, in the Resources folder beside the program.</summary>
+        /// <summary>
+        /// The file of that name, whatever its extension, in the Resources folder beside the program;
+        /// the RESOURCES_PATH setting names a folder whose files come first.
+        /// </summary>
         public static T Load<T>(string path) where T : Object
         {
-            string folder = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path) ?? "");
-            string file = Directory.Exists(folder)
-                ? Directory.GetFiles(folder).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path))
-                : null;
+            string file = new[] { Environment.GetEnvironmentVariable("RESOURCES_PATH"), Path.Combine(AppContext.BaseDirectory, "Resources") }
+                .Where(f => !string.IsNullOrEmpty(f)).Select(f => Path.Combine(f, Path.GetDirectoryName(path) ?? "")).Where(Directory.Exists)
+                .SelectMany(Directory.GetFiles).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path));
             if (file == null || typeof(T) != typeof(TextAsset))
             {
                 return null;
