@@ -87,6 +87,10 @@ public static class Program
                 UnityHelper.PressHomeKey();
                 Player.Frame();
                 break;
+            case "dbg":
+                foreach (Rigidbody2D b in Player.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<Rigidbody2D>()))
+                    Console.WriteLine(b.name + " kin=" + b.isKinematic + " v=" + b.velocity + " pos=" + b.transform.position + " rot=" + b.rotation + " c=" + b.constraints);
+                break;
             case "screen":
                 ShowScreen();
                 break;
@@ -197,7 +201,9 @@ public static class Program
             Vector3 point = Camera.main.WorldToScreenPoint(go.transform.position);
             string text = textMesh != null ? textMesh.text : (graphic as Text)?.text;
             Console.WriteLine("  " + go.name + " (" + (int)point.x + ", " + (int)point.y + ")" + (string.IsNullOrEmpty(text) ? "" : " \"" + text.Replace("\n", "\\n") + "\"")
-                + (trigger != null ? " [" + trigger + "]" : ""));
+                + (sprite != null && sprite.sprite != null && sprite.sprite.name != go.name ? " {" + sprite.sprite.name + "}" : "")
+                + (trigger != null ? " [" + trigger + "]" : "")
+                + (Math.Abs(go.transform.eulerAngles.z - 180f) < 179.5f ? " turned " + (go.transform.eulerAngles.z > 180f ? go.transform.eulerAngles.z - 360f : go.transform.eulerAngles.z).ToString("0.#") : ""));
         }
         GameObject quad = Player.Objects.FirstOrDefault(o => o.activeInHierarchy && o.GetComponent<QuadScreenScaler>() != null);
         RectTransform canvas = Player.Objects.Select(o => o.GetComponent<Canvas>()).Where(c => c != null).Select(c => c.transform).OfType<RectTransform>().FirstOrDefault();

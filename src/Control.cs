@@ -1531,6 +1531,7 @@ public class Control : MonoBehaviour
         // prefPlatform.maxAngle; with maxAngle 30 that margin is sin(30°) * 5.55 = 2.775 units.
         if (platform.transform.position.y - maxY > Mathf.Sin(prefPlatform.maxAngle * Mathf.Deg2Rad) * 5.55f)
         {
+            SetControlAbility(false);
             ShowGameOver(false);
         }
     }
@@ -2353,7 +2354,6 @@ public class Control : MonoBehaviour
             ball.GetComponent<BallBehaviour>().trBallTop.GetComponent<CircleCollider2D>().isTrigger = true;
         }
 
-        OpenNextLevel();
         counterAnimator.SetTrigger("Change");
         AnimationGroup counterSpinGroup = new AnimationGroup(0f, levelController.overTimeOut + 0.5f);
         levelController.SetReceivers(levelController.receiverIn, this.gameObject).SetMethodNames(levelController.methodNameIn, "ShowLevel").SetValues(levelController.valueIn, true).AddAnimationGroup(counterSpinGroup);
@@ -2363,6 +2363,8 @@ public class Control : MonoBehaviour
         
         delayController.AddAnimationGroup(delayGroup).SetReceivers(null, this.gameObject).SetMethodNames(null, "HideLevel").SetValues(null, null)
             .StartTimer(AnimationType.Out);
+        // Runs last, so that past the last level its LastLevelCompleted callback replaces HideLevel.
+        OpenNextLevel();
     }
 
     private void OpenNextLevel()
