@@ -82,6 +82,20 @@ namespace Game.Tests
             return level;
         }
 
+        public static LevelEditorLevelInfo WithPeg(this LevelEditorLevelInfo level, float x, float y, float upFor, float downFor)
+        {
+            level.pegs.Add(new PegSerializableSettings { position = new UnityEngine.Vector3(x, y, 0f), upFor = upFor, downFor = downFor });
+            return level;
+        }
+
+        /// <summary>The angle of the bar in the last screen listing.</summary>
+        public static float BarAngle(string output)
+        {
+            System.Text.RegularExpressions.MatchCollection turns = System.Text.RegularExpressions.Regex.Matches(output, @"Platform \(.*\) \{Bar\} \[Show\](?: turned (-?[0-9.]+))?");
+            string angle = turns[turns.Count - 1].Groups[1].Value;
+            return angle.Length == 0 ? 0f : float.Parse(angle, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
         public static string Prefs(string dataDir) => File.ReadAllText(Path.Combine(dataDir, "PlayerPrefs.json"));
     }
 }

@@ -34,11 +34,11 @@ namespace Game.Tests
 
             Assert.Contains("stage Level, level 0", output);
             Assert.Contains("Counter Text (375, 1200) \"0\" [Show]", output);
-            Assert.Contains("Platform (375, 266) [Show]", output);
-            Assert.Contains("Hex Hole(Clone) (375, 733) [Show]", output);
-            Assert.Contains("Skull(Clone) (375, 799) [Show]", output);
-            Assert.Contains("Tutorial Hands Sprite (375, 133) [Show]", output);
-            Assert.Contains("Hole (575, 600) [Show]", output);
+            Assert.Contains("Platform (375, 266) {Bar} [Show]", output);
+            Assert.Contains("Hex Hole(Clone) (375, 733) {Hex Simple 0} [Show]", output);
+            Assert.Contains("Skull(Clone) (375, 799) {Skull} [Show]", output);
+            Assert.Contains("Tutorial Hands Sprite (375, 133) {Tutorial Hands} [Show]", output);
+            Assert.Contains("Hole (575, 600) {Home Hole 0} [Show]", output);
         }
 
         [Fact]
@@ -100,7 +100,7 @@ namespace Game.Tests
             string screen = output.Substring(output.LastIndexOf("screen:"));
             Assert.Contains("stage Home", screen);
             Assert.DoesNotContain("Platform", screen);
-            Assert.Contains("Play Sprite (375, 667) [Show]", screen);
+            Assert.Contains("Play Sprite (375, 667) {Play} [Show]", screen);
         }
 
         [Fact]

@@ -35,15 +35,92 @@ namespace Game.Tests
             Assert.DoesNotContain("Audio:", unset);
         }
 
+        private static Control game;
+
+        /// <summary>
+        /// The game scene in this process, built once (the statics keep the first Control): level 0
+        /// has a peg on the bar and a raised peg touching its left half.
+        /// </summary>
+        private static Control Game()
+        {
+            if (game == null)
+            {
+                Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", FreshDir());
+                Environment.SetEnvironmentVariable("RESOURCES_PATH", Levels(Level(-3f, 3f, -1f).WithPeg(2.5f, -6f, 1f, 1f).WithPeg(-4.5f, -5.3f, 3f, 100f), Level(-3f, 3f, -1f)));
+                Player.LoadScene(GameScene.Build);
+                Player.Run(3f);
+                Environment.SetEnvironmentVariable("RESOURCES_PATH", null);
+                game = ControlStatic.getInstance();
+            }
+            return game;
+        }
+
+        private static void Play(int level)
+        {
+            Control control = Game();
+            if (control.stage == Stages.Level)
+            {
+                control.ButtonHome();
+                Player.Run(3f);
+            }
+            control.level = level;
+            control.ButtonPlay();
+            Player.Run(3f);
+        }
+
         private static GameObject Find(string name) => Player.Objects.First(o => o.name == name && o.transform.root.name != "Prefabs");
+
+        private static void HoldRight(float seconds)
+        {
+            Player.SetTouches(new Touch { position = new Vector2(600f, 300f), phase = TouchPhase.Began, pressure = 1f, maximumPossiblePressure = 1f });
+            Player.Frame();
+            Player.SetTouches(new Touch { position = new Vector2(600f, 300f), phase = TouchPhase.Stationary, pressure = 1f, maximumPossiblePressure = 1f });
+            Player.Run(seconds);
+        }
+
+        [Fact]
+        public void APegUnderTheBarStaysDownAndARaisedPegFreesTheBarsOtherEnd()
+        {
+            Play(0);
+            PegBehaviour[] pegs = Player.Objects.Select(o => o.GetComponent<PegBehaviour>()).Where(p => p != null && p.isInit).OrderBy(p => p.transform.position.x).ToArray();
+            PlatformBehaviour platform = Game().platform;
+
+            HoldRight(0.1f);
+            Assert.Equal(RigidbodyConstraints2D.None, platform.leftBody.constraints);
+            Player.SetTouches();
+            Player.Run(4f);
+            Assert.False(pegs[0].isUp);
+            HoldRight(0.1f);
+            Assert.Equal(RigidbodyConstraints2D.FreezePositionY, platform.leftBody.constraints);
+            Player.SetTouches();
+
+            Assert.Equal("PopDown", pegs[1].GetComponent<Animator>().lastTrigger);
+            Assert.False(pegs[1].isUp);
+            Assert.All(pegs[1].cols, c => Assert.False(c.enabled));
+        }
+
+        [Fact]
+        public void NativeCallbacksRecordTheAlertAndTheVideo()
+        {
+            Control control = Game();
+            control.AlertDismissed(0, 1, "", "");
+            control.AlertDismissed(0, 0, "", "");
+            Assert.Equal(1, PlayerPrefs.GetInt("Rated"));
+            Assert.Equal(1, PlayerPrefs.GetInt("NoAlert"));
+
+            int saved = PlayerPrefs.GetInt("SavedLevel");
+            control.level = saved + 1;
+            control.ShowVideoComplete();
+            Assert.Equal(saved + 1, PlayerPrefs.GetInt("SavedLevel"));
+            control.level = 0;
+            control.ShowVideoComplete();
+            Assert.Equal(saved + 1, PlayerPrefs.GetInt("SavedLevel"));
+        }
 
         [Fact]
         public void PurchasePathsBehindTheStoreCheck()
         {
-            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", FreshDir());
-            Player.LoadScene(GameScene.Build);
-            Player.Run(3f);
-            Control control = ControlStatic.getInstance();
+            Control control = Game();
             Purchaser purchaser = control.GetComponent<Purchaser>();
             GameObject loader = Find("Loader(Clone)");
 
