@@ -166,6 +166,9 @@ public static class Program
     private static List<Selectable> Named(string name) => Player.Objects.SelectMany(o => o.GetComponents<Selectable>())
         .Where(s => (s.name.Replace("(Clone)", "") == name || Label(s) == name) && !IsPrefab(s.transform)).ToList();
 
+    private static bool UnderHiddenCanvas(Transform t) =>
+        t != null && ((t.GetComponent<Canvas>() != null && !t.GetComponent<Canvas>().enabled) || UnderHiddenCanvas(t.parent));
+
     private static bool IsPrefab(Transform t) => t.root.name == "Prefabs";
 
     private static Animator AnimatorOf(Transform t)
@@ -194,7 +197,8 @@ public static class Program
             bool drawn = (sprite != null && sprite.enabled) || textMesh != null || (graphic != null && graphic.enabled);
             Animator animator = AnimatorOf(go.transform);
             string trigger = animator?.lastTrigger;
-            if (!drawn || go.GetComponent<Selectable>() != null || (animator != null && (trigger == null || trigger.EndsWith("Hide"))))
+            bool hidden = animator != null && animator.enabled && (trigger == null || trigger.EndsWith("Hide"));
+            if (!drawn || hidden || go.GetComponent<Selectable>() != null || UnderHiddenCanvas(go.transform))
             {
                 continue;
             }
