@@ -87,10 +87,6 @@ public static class Program
                 UnityHelper.PressHomeKey();
                 Player.Frame();
                 break;
-            case "dbg":
-                foreach (Rigidbody2D b in Player.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<Rigidbody2D>()))
-                    Console.WriteLine(b.name + " kin=" + b.isKinematic + " v=" + b.velocity + " pos=" + b.transform.position + " rot=" + b.rotation + " c=" + b.constraints);
-                break;
             case "screen":
                 ShowScreen();
                 break;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;
+using static Game.Tests.ExampleRun;
 
 namespace Game.Tests
 {
@@ -11,8 +12,6 @@ namespace Game.Tests
         private static string Palette(params int[] types) => string.Concat(types.Select(t => "touch " + (74 + t * 67) + " 1133;"));
 
         private static readonly int[] AllTypes = Enumerable.Range(0, 10).ToArray();
-
-        private static string LastScreen(string output) => output.Substring(output.LastIndexOf("screen:"));
 
         [Fact]
         public void E1_StartDownloadsTheLevelsOrLogsTheError()

@@ -96,6 +96,9 @@ namespace Game.Tests
             return angle.Length == 0 ? 0f : float.Parse(angle, System.Globalization.CultureInfo.InvariantCulture);
         }
 
+        /// <summary>The last screen listing, and what was printed after it.</summary>
+        public static string LastScreen(string output) => output.Substring(output.LastIndexOf("screen:"));
+
         public static string Prefs(string dataDir) => File.ReadAllText(Path.Combine(dataDir, "PlayerPrefs.json"));
     }
 }

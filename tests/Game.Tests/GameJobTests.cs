@@ -74,7 +74,7 @@ namespace Game.Tests
 
             Assert.Contains("billing YOUR_IAP_PRODUCT_ID: not paid", output);
             Assert.Contains("Unlock Price (375, 133) \"UNLOCK ALL\" [Show]", output);
-            Assert.DoesNotContain("Loader(Clone)", output.Substring(output.LastIndexOf("screen:")));
+            Assert.DoesNotContain("Loader(Clone)", LastScreen(output));
             Assert.Contains("BuyProductID FAIL. Not initialized.", output);
             Assert.Contains("RestorePurchases FAIL. Not initialized.", output);
             Assert.DoesNotContain("levelsUnlocked\":1", Prefs(dir));
@@ -97,7 +97,7 @@ namespace Game.Tests
         {
             string output = Run("wait 3;click ButtonPlay;wait 4;click ButtonHome;wait 3;screen");
 
-            string screen = output.Substring(output.LastIndexOf("screen:"));
+            string screen = LastScreen(output);
             Assert.Contains("stage Home", screen);
             Assert.DoesNotContain("Platform", screen);
             Assert.Contains("Play Sprite (375, 667) {Play} [Show]", screen);

@@ -18,8 +18,6 @@ namespace Game.Tests
         /// <summary>The ball starts on a skull hole: it dies as soon as the level begins.</summary>
         private static LevelEditorLevelInfo Lose() => Level(-3f, 3f, -1f, Simple, -3f, -5.5f);
 
-        private static string LastScreen(string output) => output.Substring(output.LastIndexOf("screen:"));
-
         [Fact]
         public void G3_HoldingASideRaisesThatEndUntilReleased()
         {
