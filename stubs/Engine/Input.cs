@@ -12,7 +12,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
         public float pressure;
@@ -38,7 +37,7 @@ namespace UnityEngine
         public bool orthographic = true;
 
         public static Camera main =>
-            Scene.objects.Where(o => !o.destroyed && o.activeInHierarchy && o.tag == "MainCamera")
+            Scene.Live().Where(o => o.tag == "MainCamera")
                 .Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
 
         private float UnitsPerPixel => orthographicSize * 2f / Screen.height;

@@ -57,7 +57,6 @@ namespace UnityEngine
     {
         public float z;
 
-        public static Quaternion identity => new Quaternion();
         public static Quaternion Euler(float x, float y, float z) => new Quaternion { z = z };
         public Vector3 eulerAngles => new Vector3(0f, 0f, Mathf.Repeat(z, 360f));
     }

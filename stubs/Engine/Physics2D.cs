@@ -154,7 +154,7 @@ namespace UnityEngine
         /// </summary>
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity)
         {
-            List<Collider2D> colliders = Colliders().OrderByDescending(c => c.serial).ToList();
+            List<Collider2D> colliders = Colliders(Scene.Live()).OrderByDescending(c => c.serial).ToList();
             List<RaycastHit2D> hits = new List<RaycastHit2D>();
             float length = direction.magnitude < 1e-5f ? 0f : Math.Min(distance, 100f);
             for (float d = 0f; d <= length; d += 0.02f)
@@ -168,14 +168,13 @@ namespace UnityEngine
             return hits.ToArray();
         }
 
-        private static List<Collider2D> Colliders() =>
-            Scene.objects.Where(o => !o.destroyed && o.activeInHierarchy)
-                .SelectMany(o => o.components).OfType<Collider2D>().Where(c => c.enabled && !c.destroyed).ToList();
+        private static List<Collider2D> Colliders(List<GameObject> live) =>
+            live.SelectMany(o => o.components).OfType<Collider2D>().Where(c => c.enabled && !c.destroyed).ToList();
 
         /// <summary>One fixed step: bodies move, joints carry their objects, contacts are reported.</summary>
         internal static void Step(float dt)
         {
-            List<GameObject> live = Scene.objects.Where(o => !o.destroyed && o.activeInHierarchy).ToList();
+            List<GameObject> live = Scene.Live();
             foreach (Rigidbody2D body in live.SelectMany(o => o.components).OfType<Rigidbody2D>().ToList())
             {
                 if (!body.isKinematic)
@@ -201,7 +200,7 @@ namespace UnityEngine
                     Carry(go.transform, joints[0], joints[1]);
                 }
             }
-            Contacts();
+            Contacts(Colliders(live));
         }
 
         private static void Carry(Transform carried, FixedJoint2D a, FixedJoint2D b)
@@ -215,9 +214,8 @@ namespace UnityEngine
             a.connectedBody.rotation = b.connectedBody.rotation = angle;
         }
 
-        private static void Contacts()
+        private static void Contacts(List<Collider2D> colliders)
         {
-            List<Collider2D> colliders = Colliders();
             HashSet<(Collider2D, Collider2D)> seen = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
             {

@@ -91,8 +91,7 @@ namespace UnityEngine
             }
             Send("Update");
             Scene.RunCoroutinesAndInvokes();
-            foreach (Animator animator in Scene.objects.ToList().Where(o => !o.destroyed && o.activeInHierarchy)
-                .SelectMany(o => o.components.OfType<Animator>()).ToList())
+            foreach (Animator animator in Scene.Live().SelectMany(o => o.components.OfType<Animator>()).ToList())
             {
                 animator.Play();
             }

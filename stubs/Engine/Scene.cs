@@ -66,9 +66,11 @@ namespace UnityEngine
         private static readonly List<KeyValuePair<Object, float>> delayed = new List<KeyValuePair<Object, float>>();
         internal static bool loading;
 
+        /// <summary>The objects that are not destroyed and active in the hierarchy, as now.</summary>
+        internal static List<GameObject> Live() => objects.Where(o => !o.destroyed && o.activeInHierarchy).ToList();
+
         internal static IEnumerable<MonoBehaviour> Behaviours() =>
-            objects.ToList().Where(o => !o.destroyed && o.activeInHierarchy)
-                .SelectMany(o => o.components.ToList()).OfType<MonoBehaviour>();
+            Live().SelectMany(o => o.components.ToList()).OfType<MonoBehaviour>();
 
         internal static void Awake(MonoBehaviour behaviour)
         {
@@ -237,8 +239,6 @@ namespace UnityEngine
             }
             return true;
         }
-
-        internal static bool Has(object target, string name) => Find(target.GetType(), name).Length > 0;
 
         /// <summary>SendMessage: every component of the object; an error is logged where none has it.</summary>
         internal static void Send(GameObject go, string name, object value)
