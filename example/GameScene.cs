@@ -272,7 +272,7 @@ public static class GameScene
 
     internal static SmallBallBehaviour SmallBall()
     {
-        Animator root = Animated("Small Ball", prefabs, Vector3.zero, "Ball");
+        Animator root = Animated("Small Ball", prefabs, Vector3.zero);
         Transform[] parts = BallParts(root.gameObject, "Small", 0.2f);
         SmallBallBehaviour ball = root.gameObject.AddComponent<SmallBallBehaviour>();
         ball.body = parts[0];

@@ -11,8 +11,6 @@ using UnityEngine.UI;
 /// </summary>
 public static class Program
 {
-    private static readonly Vector3 Still = new Vector3(0f, -1f, 0f);
-
     public static int Main(string[] args)
     {
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
@@ -107,7 +105,7 @@ public static class Program
         for (int i = 1; i <= frames && !Application.isQuitting; i++)
         {
             finger.phase = held;
-            finger.position = from + (to - from) * (i / (float)(frames + 1));
+            finger.position = from + (to - from) * (i / (float)frames);
             Player.SetTouches(finger);
             Player.Frame();
         }

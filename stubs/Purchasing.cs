@@ -38,8 +38,6 @@ namespace UnityEngine.Purchasing
     {
         public Product[] all { get; }
 
-        public ProductCollection(params Product[] products) { all = products; }
-
         public Product WithID(string id) => System.Array.Find(all, p => p.definition.id == id);
     }
 
@@ -58,11 +56,5 @@ namespace UnityEngine.Purchasing
         void InitiatePurchase(Product product);
     }
 
-    public interface IStoreListener
-    {
-        void OnInitialized(IStoreController controller, IExtensionProvider extensions);
-        void OnInitializeFailed(InitializationFailureReason error);
-        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
-        void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason);
-    }
+    public interface IStoreListener { }
 }

@@ -23,7 +23,6 @@ namespace UnityEngine
             copy.name = source.name + "(Clone)";
             copy.transform.localPosition = position ?? source.transform.position;
             copy.transform.localEulerAngles = new Vector3(0f, 0f, rotation?.z ?? source.transform.WorldAngle);
-            copy.transform.localScale = source.transform.localScale;
             foreach (KeyValuePair<object, object> pair in map)
             {
                 if (pair.Key is Component component && !(component is Transform))

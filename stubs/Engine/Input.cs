@@ -34,7 +34,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
 
         public static Camera main =>
             Scene.Live().Where(o => o.tag == "MainCamera")

@@ -62,8 +62,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             Cloner.Clone(original, position, rotation);
-
-        public override string ToString() => name;
     }
 
     public sealed class GameObject : Object
@@ -88,7 +86,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
@@ -162,21 +159,12 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
 
-        public string tag
-        {
-            get { return gameObject.tag; }
-            set { gameObject.tag = value; }
-        }
+        public string tag => gameObject.tag;
 
-        public override string name
-        {
-            get { return gameObject.name; }
-            set { gameObject.name = value; }
-        }
+        public override string name => gameObject.name;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
-        public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -276,12 +264,6 @@ namespace UnityEngine
         {
             get { return new Vector3(0f, 0f, Mathf.Repeat(localAngle, 360f)); }
             set { localAngle = value.z; }
-        }
-
-        public Quaternion rotation
-        {
-            get { return Quaternion.Euler(0f, 0f, WorldAngle); }
-            set { WorldAngle = value.z; }
         }
 
         public Vector3 TransformPoint(Vector3 local)

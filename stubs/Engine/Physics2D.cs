@@ -54,9 +54,8 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
 
-        internal Vector2 Center => transform.TransformPoint(offset);
+        internal Vector2 Center => transform.position;
         internal abstract bool Contains(Vector2 point);
         internal abstract bool Overlaps(Collider2D other);
     }
@@ -137,7 +136,6 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
         public Transform transform => collider?.transform;
-        public float distance { get; internal set; }
     }
 
     public static class Physics2D
@@ -162,7 +160,7 @@ namespace UnityEngine
                 Vector2 point = origin + direction.normalized * d;
                 foreach (Collider2D collider in colliders.Where(c => hits.All(h => h.collider != c) && c.Contains(point)).ToList())
                 {
-                    hits.Add(new RaycastHit2D { collider = collider, distance = d });
+                    hits.Add(new RaycastHit2D { collider = collider });
                 }
             }
             return hits.ToArray();

@@ -6,10 +6,7 @@
 // the animation events (sent with SendMessage) and the state behaviours (OnStateEnter) it reaches.
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.IO.Compression;
 using System.Linq;
-using System.Text;
 using UnityEngine.Rendering;
 
 namespace UnityEngine.Rendering
@@ -31,7 +28,7 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        private Color[] pixels;
+        private const string DrawsNothing = "This stand-in draws nothing: a texture has no pixels.";
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
 
@@ -39,75 +36,19 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
-            pixels = new Color[width * height];
         }
 
-        public Color[] GetPixels() => (Color[])pixels.Clone();
+        public Color[] GetPixels() => throw new NotSupportedException(DrawsNothing);
 
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            Color[] block = new Color[blockWidth * blockHeight];
-            for (int j = 0; j < blockHeight; j++)
-            {
-                Array.Copy(pixels, (y + j) * width + x, block, j * blockWidth, blockWidth);
-            }
-            return block;
-        }
+        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight) => throw new NotSupportedException(DrawsNothing);
 
-        public void SetPixels(Color[] colors) => pixels = (Color[])colors.Clone();
+        public void SetPixels(Color[] colors) => throw new NotSupportedException(DrawsNothing);
 
-        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-        {
-            for (int j = 0; j < blockHeight; j++)
-            {
-                Array.Copy(colors, j * blockWidth, pixels, (y + j) * width + x, blockWidth);
-            }
-        }
+        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors) => throw new NotSupportedException(DrawsNothing);
 
-        public void Apply() { }
+        public void Apply() => throw new NotSupportedException(DrawsNothing);
 
-        /// <summary>An 8-bit RGBA PNG, bottom row last as in a file.</summary>
-        public byte[] EncodeToPNG()
-        {
-            MemoryStream raw = new MemoryStream();
-            using (ZLibStream z = new ZLibStream(raw, CompressionLevel.Optimal, true))
-            {
-                for (int y = height - 1; y >= 0; y--)
-                {
-                    z.WriteByte(0);
-                    for (int x = 0; x < width; x++)
-                    {
-                        Color c = pixels[y * width + x];
-                        z.Write(new[] { c.r, c.g, c.b, c.a }.Select(v => (byte)Mathf.Clamp(v * 255f, 0f, 255f)).ToArray());
-                    }
-                }
-            }
-            MemoryStream png = new MemoryStream();
-            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-            Chunk(png, "IHDR", BigEndian(width).Concat(BigEndian(height)).Concat(new byte[] { 8, 6, 0, 0, 0 }).ToArray());
-            Chunk(png, "IDAT", raw.ToArray());
-            Chunk(png, "IEND", new byte[0]);
-            return png.ToArray();
-        }
-
-        private static byte[] BigEndian(int value) => new[] { (byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value };
-
-        private static void Chunk(Stream stream, string type, byte[] data)
-        {
-            byte[] body = Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
-            uint crc = 0xFFFFFFFF;
-            foreach (byte b in body)
-            {
-                crc ^= b;
-                for (int k = 0; k < 8; k++)
-                {
-                    crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
-                }
-            }
-            stream.Write(BigEndian(data.Length));
-            stream.Write(body);
-            stream.Write(BigEndian((int)~crc));
-        }
+        public byte[] EncodeToPNG() => throw new NotSupportedException(DrawsNothing);
     }
 
     public class Sprite : Object
@@ -196,12 +137,10 @@ namespace UnityEngine
         public bool playOnAwake = true;
         public bool loop;
         public float volume = 1f;
-        public bool isPlaying { get; private set; }
 
         /// <summary>Nothing is heard: the sound that would play is logged.</summary>
         public void Play()
         {
-            isPlaying = true;
             if (clip != null)
             {
                 Debug.Log("Play sound " + clip.name + (volume == 0f ? " (volume 0)" : ""));

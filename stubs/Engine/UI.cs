@@ -1,5 +1,5 @@
 // Stand-in for Unity's UI and events (UnityEngine.UI: Graphic, Text, Image, Selectable, Button,
-// Toggle, ScrollRect, Canvas; UnityEngine.Events: UnityEvent, UnityAction; UnityEngine.EventSystems): Unity is not on
+// Toggle, ScrollRect, Canvas; UnityEngine.Events: UnityEvent; UnityEngine.EventSystems): Unity is not on
 // this machine. A button's persistent calls are kept as a scene file would hold them and copied by
 // Instantiate. A click reaches onClick only where the button is active and interactable, its graphic
 // takes raycasts and no canvas above it is disabled, as in Unity.
@@ -8,8 +8,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-
     [Serializable]
     public class PersistentCall
     {
@@ -22,10 +20,6 @@ namespace UnityEngine.Events
     public class UnityEvent
     {
         [SerializeField] private List<PersistentCall> calls = new List<PersistentCall>();
-        private UnityAction listeners;
-
-        public void AddListener(UnityAction call) => listeners += call;
-
         /// <summary>What the scene file would hold: a call of a method of an object, with its argument.</summary>
         public void AddPersistentListener(Object target, string methodName, object argument = null) =>
             calls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
@@ -42,7 +36,6 @@ namespace UnityEngine.Events
                     Debug.LogError("No method " + call.methodName + " on " + call.target.GetType().Name);
                 }
             }
-            listeners?.Invoke();
         }
     }
 
@@ -73,10 +66,7 @@ namespace UnityEngine.UI
         public string text = "";
     }
 
-    public class Image : Graphic
-    {
-        public Sprite sprite;
-    }
+    public class Image : Graphic { }
 
     public class ScrollRect : Behaviour { }
 
@@ -85,12 +75,11 @@ namespace UnityEngine.UI
     public class Selectable : Behaviour
     {
         public bool interactable = true;
-        public Graphic targetGraphic;
 
         /// <summary>Why a click would not get through now, or null where it would.</summary>
         public string ClickRefusal()
         {
-            Graphic graphic = targetGraphic ?? GetComponent<Graphic>();
+            Graphic graphic = GetComponent<Graphic>();
             if (!gameObject.activeInHierarchy || !enabled)
             {
                 return "not active";

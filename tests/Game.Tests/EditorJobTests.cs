@@ -65,10 +65,10 @@ namespace Game.Tests
             string output = server.Editor("click Level 0;wait 0.5;" + Palette(9, 6) + "wait 0.1;drag 375 667 500 900;screen;drag 375 667 375 100;screen");
 
             string[] screens = output.Split("screen:");
-            Assert.Contains("Hole (491, 883) {Home Hole}", screens[1]);
+            Assert.Contains("Hole (500, 900) {Home Hole}", screens[1]);
             Assert.Contains("{Small Ball Top}", screens[1]);
             Assert.DoesNotContain("{Small Ball Top}", screens[2]);
-            Assert.Contains("Hole (491, 883) {Home Hole}", screens[2]);
+            Assert.Contains("Hole (500, 900) {Home Hole}", screens[2]);
         }
 
         [Fact]

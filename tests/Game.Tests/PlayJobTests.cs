@@ -51,9 +51,12 @@ namespace Game.Tests
         public void G5_BallsOnTheHomeHolesWinUntilTheLastLevel()
         {
             string dir = FreshDir();
-            string output = Run("wait 3;click ButtonPlay;wait 10;screen", dir, env: Data(Win(), Win()));
+            LevelEditorLevelInfo withSmallBall = Win();
+            withSmallBall.smallBalls.Add(new SmallBallSerializableSettings { position = new UnityEngine.Vector3(2f, -5.5f, 0f) });
+            string output = Run("wait 3;click ButtonPlay;wait 10;screen", dir, env: Data(Win(), withSmallBall));
 
             Assert.Equal(2, output.Split("Play sound Level Complete").Length - 1);
+            Assert.DoesNotContain("has no receiver", output);
             Assert.Contains("成功通过关卡:1", output);
             Assert.Contains("UnityHelper: leaderboard leaderboard_level score 1", output);
             Assert.Contains("stage LevelsScreen", LastScreen(output));
