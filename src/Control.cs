@@ -699,7 +699,7 @@ public class Control : MonoBehaviour
         }
 
         // Waits 1.1 s, about as long as the screen's in/out animations, before turning raycasts
-        // and control back on. On the hide path control stays off and only the helper object is
+        // and control back on. On the hide path control stays off and only the helper objects are
         // removed.
         yield return new WaitForSeconds(1.1f);
         if (isIn)
@@ -718,9 +718,8 @@ public class Control : MonoBehaviour
             SetControlAbility(true);
         }
 
-        // Only go is destroyed here; goVideo is never passed to Destroy in this method, so one
-        // such object is left on every call.
         Destroy(go);
+        Destroy(goVideo);
     }
 
     private void ShowLevel(bool isNextLevel)

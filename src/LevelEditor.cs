@@ -67,8 +67,8 @@ public class LevelEditor: MonoBehaviour {
     }
 
     /// <summary>
-    /// Downloads the level list and builds one button per level. An error is only logged, and
-    /// decoding still goes ahead on whatever bytes came back.
+    /// Downloads the level list and builds one button per level. An error is logged, and no level
+    /// buttons are built.
     /// </summary>
     IEnumerator GetLevels()
     {
@@ -78,6 +78,8 @@ public class LevelEditor: MonoBehaviour {
         if (!string.IsNullOrEmpty(www.error))
         {
             Debug.Log(www.error);
+            www.Dispose();
+            yield break;
         }
 
         // Reads the bytes as raw two-byte UTF-16 chars, which matches how SaveLevels encodes them.
@@ -397,6 +399,7 @@ public class LevelEditor: MonoBehaviour {
             Debug.Log("Finished Uploading Levels");
         }
 
+        www.Dispose();
     }
 
     /// <summary>

@@ -50,7 +50,8 @@ public class Shadow : MonoBehaviour
         isChild = true;
 
         go1.transform.parent = body;
-        go2.transform.parent = body;
+        if (isPlatform)
+            go2.transform.parent = body;
     }
 
     public void HookOn2()
@@ -58,7 +59,8 @@ public class Shadow : MonoBehaviour
         isChild = true;
 
         go1.transform.parent = body;
-        go2.transform.parent = body;
+        if (isPlatform)
+            go2.transform.parent = body;
 
         // Resets body rotation and rebuilds the quads from the level pose before they freeze as
         // children.
@@ -100,7 +102,8 @@ public class Shadow : MonoBehaviour
         isChild = false;
 
         go1.transform.parent = null;
-        go2.transform.parent = null;
+        if (isPlatform)
+            go2.transform.parent = null;
     }
     #endregion
 
@@ -189,10 +192,13 @@ public class Shadow : MonoBehaviour
     private void OnDestroy()
     {
         // Shadow objects are unparented roots unless hooked, so they are destroyed explicitly with
-        // their owner.
+        // their owner, as are the meshes made for them.
         GameObject.Destroy(go1);
+        GameObject.Destroy(mesh);
         if (go2 != null)
             GameObject.Destroy(go2);
+        if (mesh2 != null)
+            GameObject.Destroy(mesh2);
     }
     #endregion
 
