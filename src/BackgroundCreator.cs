@@ -13,7 +13,7 @@ public class BackgroundCreator : MonoBehaviour
         float PPU = tile.pixelsPerUnit;
         // The ortho size is half the view height, so it is doubled; the width follows from the
         // screen aspect.
-        float screenOrtSize = (float)(Camera.main.orthographicSize * 2d);
+        float screenOrtSize = Camera.main.orthographicSize * 2f;
         float screenWidthSize = screenOrtSize / Screen.height * Screen.width;
         int Xcount = (int) (screenWidthSize * PPU / tile.textureRect.width) + 2;
         int Ycount = (int) (screenOrtSize * PPU / tile.textureRect.height) + 2;
@@ -32,7 +32,7 @@ public class BackgroundCreator : MonoBehaviour
             for (int j = 0; j < Xcount; j++)
             {
                 // Offsetting by half the grid size centres the tiles around the origin.
-                GameObject go = (GameObject)Instantiate(go1, new Vector3(j * size - ((size * Xcount) / 2f), i * height - ((height * Ycount) / 2f)), Quaternion.Euler(0f, 0f, 0f));
+                GameObject go = Instantiate(go1, new Vector3(j * size - ((size * Xcount) / 2f), i * height - ((height * Ycount) / 2f)), Quaternion.Euler(0f, 0f, 0f));
                 gos.Add(go);
                 go.transform.parent = transform;
             }
