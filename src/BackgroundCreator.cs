@@ -32,7 +32,7 @@ public class BackgroundCreator : MonoBehaviour
             for (int j = 0; j < Xcount; j++)
             {
                 // Offsetting by half the grid size centres the tiles around the origin.
-                GameObject go = Instantiate(go1, new Vector3(j * size - ((size * Xcount) / 2f), i * height - ((height * Ycount) / 2f)), Quaternion.Euler(0f, 0f, 0f));
+                GameObject go = Instantiate(go1, new Vector3(j * size - ((size * Xcount) / 2f), i * height - ((height * Ycount) / 2f)), Quaternion.identity);
                 gos.Add(go);
                 go.transform.parent = transform;
             }

@@ -255,7 +255,7 @@ public class Control : MonoBehaviour
 
     private void Awake()
     {
-        loader = Instantiate(prefLoader, Vector3.zero, Quaternion.Euler(0.0f, 0.0f, 0.0f));
+        loader = Instantiate(prefLoader, Vector3.zero, Quaternion.identity);
 
         ControlStatic.setControl(this);
         purchased = true;
@@ -387,7 +387,7 @@ public class Control : MonoBehaviour
                 levelsScreenContentRectTransform.sizeDelta = new Vector2(0f, h);
             }  
 
-            RectTransform rtr = Instantiate(prefLevelsScreenButtonRectTransform, Vector3.zero, Quaternion.Euler(0f, 0f, 0f));
+            RectTransform rtr = Instantiate(prefLevelsScreenButtonRectTransform, Vector3.zero, Quaternion.identity);
             rtr.GetComponent<Text>().text = i.ToString();
             rtr.GetComponent<LevelScreenButton>().level = i;
             rtr.SetParent(levelsScreenContentRectTransform, false);
@@ -401,7 +401,7 @@ public class Control : MonoBehaviour
             levelsScreenButtons.Add(rtr.GetComponent<Button>());
             // Each level button gets a child video-unlock button; the two lists are filled in the
             // same order, so index i in both lists refers to level i.
-            RectTransform tr = Instantiate(prefLevelScreenButtonRectTransformLock, Vector3.zero, Quaternion.Euler(0f, 0f, 0f));
+            RectTransform tr = Instantiate(prefLevelScreenButtonRectTransformLock, Vector3.zero, Quaternion.identity);
             tr.SetParent(rtr, false);
             tr.localPosition = new Vector3(-33f, -350f, 0f);
             tr.GetComponent<Button>().interactable = i <= level;
@@ -424,35 +424,35 @@ public class Control : MonoBehaviour
 
         background = Instantiate(prefBackground);
         splashController = Instantiate(prefAnimController);
-        splashAnimator = Instantiate(prefSplashAnimator, prefSplashAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
+        splashAnimator = Instantiate(prefSplashAnimator, prefSplashAnimator.transform.position, Quaternion.identity);
         homeController = Instantiate(prefAnimController);
-        mainMenuLogoAnimator = Instantiate(prefMainMenuLogoAnimator, prefMainMenuLogoAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
+        mainMenuLogoAnimator = Instantiate(prefMainMenuLogoAnimator, prefMainMenuLogoAnimator.transform.position, Quaternion.identity);
 
-        buttonPlayAnimator = Instantiate(prefButtonPlayAnimator, prefButtonPlayAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
-        buttonSettingsAnimator = Instantiate(prefButtonSettingsAnimator, prefButtonSettingsAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
-        buttonLevelsScreenAnimator = Instantiate(prefButtonLevelsScreenAnimator, prefButtonLevelsScreenAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
-        mainMenuMadeWithLoveAnimator = Instantiate(prefMainMenuMadeWithLoveAnimator, prefMainMenuMadeWithLoveAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
-        copyrightAnimator = Instantiate(prefCopyrightAnimator, prefCopyrightAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
-        bigLockAnimator = Instantiate(prefBigLockAnimator, prefBigLockAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
-        buttonUnlockAnimator = Instantiate(prefButtonUnlockAnimator, prefButtonUnlockAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
-        gearAnimator = Instantiate(prefGearAnimator, prefGearAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
-        buttonAudioAnimator = Instantiate(prefButtonAudioAnimator, prefButtonAudioAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
-        buttonMoreGamesAnimator = Instantiate(prefButtonMoreGamesAnimator, prefButtonMoreGamesAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
-        buttonFacebookAnimator = Instantiate(prefButtonFacebookAnimator, prefButtonFacebookAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
-        buttonRestoreAnimator = Instantiate(prefButtonRestoreAnimator, prefButtonRestoreAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
-        tutorialHandsAnimator = Instantiate(prefTutorialHandsAnimator, prefTutorialHandsAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
-        _3DTouchNoticeAnimator = Instantiate(pref3DTouchNoticeAnimator, pref3DTouchNoticeAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
-        shakeYourPhoneAnimator = Instantiate(prefShakeYourPhoneAnimator, prefShakeYourPhoneAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
-        barAnimator = Instantiate(prefBarAnimator, prefBarAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
-        counterAnimator = Instantiate(prefCounterAnimator, prefCounterAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
-        teeterLogoAnimator = Instantiate(prefTeeterLogoAnimator, prefTeeterLogoAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
-        madeWithLoveAnimator = Instantiate(prefMadeWithLoveAnimator, prefMadeWithLoveAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
-        buttonSkipAnimator = Instantiate(prefButtonSkipAnimator, prefButtonSkipAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
-        destroyer = Instantiate(prefDestroyer, prefDestroyer.transform.position, Quaternion.Euler(0f, 0f, 0f));
-        buttonRateAnimator = Instantiate(prefButtonRateAnimator, prefButtonRateAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
-        buttonShareAnimator = Instantiate(prefButtonShareAnimator, prefButtonShareAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
-        buttonGameCenterAnimator = Instantiate(prefButtonGameCenterAnimator, prefButtonGameCenterAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
-        buttonLeaderboardAnimator = Instantiate(prefButtonLeaderboardAnimator, prefButtonLeaderboardAnimator.transform.position, Quaternion.Euler(0f, 0f, 0f));
+        buttonPlayAnimator = Instantiate(prefButtonPlayAnimator, prefButtonPlayAnimator.transform.position, Quaternion.identity);
+        buttonSettingsAnimator = Instantiate(prefButtonSettingsAnimator, prefButtonSettingsAnimator.transform.position, Quaternion.identity);
+        buttonLevelsScreenAnimator = Instantiate(prefButtonLevelsScreenAnimator, prefButtonLevelsScreenAnimator.transform.position, Quaternion.identity);
+        mainMenuMadeWithLoveAnimator = Instantiate(prefMainMenuMadeWithLoveAnimator, prefMainMenuMadeWithLoveAnimator.transform.position, Quaternion.identity);
+        copyrightAnimator = Instantiate(prefCopyrightAnimator, prefCopyrightAnimator.transform.position, Quaternion.identity);
+        bigLockAnimator = Instantiate(prefBigLockAnimator, prefBigLockAnimator.transform.position, Quaternion.identity);
+        buttonUnlockAnimator = Instantiate(prefButtonUnlockAnimator, prefButtonUnlockAnimator.transform.position, Quaternion.identity);
+        gearAnimator = Instantiate(prefGearAnimator, prefGearAnimator.transform.position, Quaternion.identity);
+        buttonAudioAnimator = Instantiate(prefButtonAudioAnimator, prefButtonAudioAnimator.transform.position, Quaternion.identity);
+        buttonMoreGamesAnimator = Instantiate(prefButtonMoreGamesAnimator, prefButtonMoreGamesAnimator.transform.position, Quaternion.identity);
+        buttonFacebookAnimator = Instantiate(prefButtonFacebookAnimator, prefButtonFacebookAnimator.transform.position, Quaternion.identity);
+        buttonRestoreAnimator = Instantiate(prefButtonRestoreAnimator, prefButtonRestoreAnimator.transform.position, Quaternion.identity);
+        tutorialHandsAnimator = Instantiate(prefTutorialHandsAnimator, prefTutorialHandsAnimator.transform.position, Quaternion.identity);
+        _3DTouchNoticeAnimator = Instantiate(pref3DTouchNoticeAnimator, pref3DTouchNoticeAnimator.transform.position, Quaternion.identity);
+        shakeYourPhoneAnimator = Instantiate(prefShakeYourPhoneAnimator, prefShakeYourPhoneAnimator.transform.position, Quaternion.identity);
+        barAnimator = Instantiate(prefBarAnimator, prefBarAnimator.transform.position, Quaternion.identity);
+        counterAnimator = Instantiate(prefCounterAnimator, prefCounterAnimator.transform.position, Quaternion.identity);
+        teeterLogoAnimator = Instantiate(prefTeeterLogoAnimator, prefTeeterLogoAnimator.transform.position, Quaternion.identity);
+        madeWithLoveAnimator = Instantiate(prefMadeWithLoveAnimator, prefMadeWithLoveAnimator.transform.position, Quaternion.identity);
+        buttonSkipAnimator = Instantiate(prefButtonSkipAnimator, prefButtonSkipAnimator.transform.position, Quaternion.identity);
+        destroyer = Instantiate(prefDestroyer, prefDestroyer.transform.position, Quaternion.identity);
+        buttonRateAnimator = Instantiate(prefButtonRateAnimator, prefButtonRateAnimator.transform.position, Quaternion.identity);
+        buttonShareAnimator = Instantiate(prefButtonShareAnimator, prefButtonShareAnimator.transform.position, Quaternion.identity);
+        buttonGameCenterAnimator = Instantiate(prefButtonGameCenterAnimator, prefButtonGameCenterAnimator.transform.position, Quaternion.identity);
+        buttonLeaderboardAnimator = Instantiate(prefButtonLeaderboardAnimator, prefButtonLeaderboardAnimator.transform.position, Quaternion.identity);
 
         delayGroup = new AnimationGroup(0f, 0f);
         delayGroup2 = new AnimationGroup(0f, 0f, false);
@@ -733,7 +733,7 @@ public class Control : MonoBehaviour
         ballGroup = new AnimationGroup(0f, 0f);
         foreach (BallSerializableSettings settings in levelInfo.balls)
         {
-            ball = Instantiate(prefBall, new Vector3(settings.position.x, prefBall.transform.position.y, 0f), Quaternion.Euler(0f, 0f, 0f));
+            ball = Instantiate(prefBall, new Vector3(settings.position.x, prefBall.transform.position.y, 0f), Quaternion.identity);
             ballGroup.AddAnimation(ball.GetComponent<Animator>());
             playerBalls.Add(ball.gameObject);
             balls.Add(ball.gameObject);
@@ -748,7 +748,7 @@ public class Control : MonoBehaviour
         homeHoleGroup = new AnimationGroup(0f, 0f);
         foreach (HomeHoleSerializableSettings settings in levelInfo.homeHoles)
         {
-            homeHole = Instantiate(prefHomeHole, settings.position, Quaternion.Euler(0f, 0f, 0f));
+            homeHole = Instantiate(prefHomeHole, settings.position, Quaternion.identity);
             homeHoleGroup.AddAnimation(homeHole.GetComponent<Animator>());
         }
 
@@ -762,11 +762,11 @@ public class Control : MonoBehaviour
             // The hex hole size is written to the prefab before Instantiate so the new copy takes
             // it on; the prefab keeps the size of the last hex hole placed.
             prefHexHole.size = settings.size;
-            hexHole = Instantiate(prefHexHole, settings.position, Quaternion.Euler(0f, 0f, 0f));
+            hexHole = Instantiate(prefHexHole, settings.position, Quaternion.identity);
             hexHoleGroup.AddAnimation(hexHole.GetComponent<Animator>());
             // skulls
             skullSmallGroup = new AnimationGroup(delay + n * 0.05f, n * 0.05f);
-            skullSmallAnimator = Instantiate(prefSkullSmallAnimator, hexHole.skullPosition, Quaternion.Euler(0f, 0f, 0f));
+            skullSmallAnimator = Instantiate(prefSkullSmallAnimator, hexHole.skullPosition, Quaternion.identity);
             skullSmallGroup.AddAnimation(skullSmallAnimator);
             levelController.AddAnimationGroup(skullSmallGroup);
             n++;
@@ -788,7 +788,7 @@ public class Control : MonoBehaviour
             // copies them.
             prefPeg.upFor = settings.upFor;
             prefPeg.downFor = settings.downFor;
-            peg = Instantiate(prefPeg, settings.position, Quaternion.Euler(0f, 0f, 0f));
+            peg = Instantiate(prefPeg, settings.position, Quaternion.identity);
             pegGroup.AddAnimation(peg.GetComponent<Animator>());
             levelController.AddAnimationGroup(pegGroup);
             pegs.Add(peg);
@@ -800,7 +800,7 @@ public class Control : MonoBehaviour
         antogonistBallGroup = new AnimationGroup(hexHoleGroup.timeIn + i * 0.1f + 0.3f, 0f);
         foreach (AntogonistBallSerializableSettings settings in levelInfo.antogonistBalls)
         {
-            antogonistBall = Instantiate(prefAntogonistBall, settings.position, Quaternion.Euler(0f, 0f, 0f));
+            antogonistBall = Instantiate(prefAntogonistBall, settings.position, Quaternion.identity);
             antogonistBallGroup.AddAnimation(antogonistBall.GetComponent<Animator>());
             balls.Add(antogonistBall.gameObject);
         }
@@ -808,7 +808,7 @@ public class Control : MonoBehaviour
         smallBallGroup = new AnimationGroup(0f, 0f);
         foreach (SmallBallSerializableSettings settings in levelInfo.smallBalls)
         {
-            smallBall = Instantiate(prefSmallBall, settings.position, Quaternion.Euler(0f, 0f, 0f));
+            smallBall = Instantiate(prefSmallBall, settings.position, Quaternion.identity);
             smallBallGroup.AddAnimation(smallBall.GetComponent<Animator>());
             balls.Add(smallBall.gameObject);
         }
@@ -1117,7 +1117,7 @@ public class Control : MonoBehaviour
         ballGroup.Clear();
         foreach (BallSerializableSettings settings in levelInfo.balls)
         {
-            ball = Instantiate(prefBall, new Vector3(settings.position.x, prefBall.transform.position.y, 0f), Quaternion.Euler(0f, 0f, 0f));
+            ball = Instantiate(prefBall, new Vector3(settings.position.x, prefBall.transform.position.y, 0f), Quaternion.identity);
             ballGroup.AddAnimation(ball.GetComponent<Animator>());
             balls.Add(ball.gameObject);
             playerBalls.Add(ball.gameObject);
@@ -1126,7 +1126,7 @@ public class Control : MonoBehaviour
         antogonistBallGroup.Clear();
         foreach (AntogonistBallSerializableSettings settings in levelInfo.antogonistBalls)
         {
-            antogonistBall = Instantiate(prefAntogonistBall, settings.position, Quaternion.Euler(0f, 0f, 0f));
+            antogonistBall = Instantiate(prefAntogonistBall, settings.position, Quaternion.identity);
             antogonistBallGroup.AddAnimation(antogonistBall.GetComponent<Animator>());
             balls.Add(antogonistBall.gameObject);
         }
@@ -1134,7 +1134,7 @@ public class Control : MonoBehaviour
         smallBallGroup.Clear();
         foreach (SmallBallSerializableSettings settings in levelInfo.smallBalls)
         {
-            smallBall = Instantiate(prefSmallBall, settings.position, Quaternion.Euler(0f, 0f, 0f));
+            smallBall = Instantiate(prefSmallBall, settings.position, Quaternion.identity);
             smallBallGroup.AddAnimation(smallBall.GetComponent<Animator>());
             balls.Add(smallBall.gameObject);
         }

@@ -66,8 +66,7 @@ public class HomeHoleBehaviour : MonoBehaviour {
         d.Normalize();
         // Only entries from above spawn a rotated mask clone; entries from below create none.
         if (d.y > 0) {                                                                                              //if ball fell down from up (don't destroy mask)
-            // 57.29578 is 180/π, which converts radians to degrees.
-            float angle = Mathf.Atan2(d.y, d.x) * 57.29578f;                                                        //degree = angle in radians / 2pi * 360
+            float angle = Mathf.Atan2(d.y, d.x) * Mathf.Rad2Deg;
             GameObject clone = Instantiate(mask.gameObject, transform.position, Quaternion.Euler(0, 0, angle));
         }
         ball.transform.parent.GetComponent<BallBehaviour>().inHole = true;

@@ -58,7 +58,7 @@ public class LevelEditor: MonoBehaviour {
         // Registers before any Start runs, so the buttons and panel elements can reach this editor
         // through LevelEditorStatic.
         LevelEditorStatic.setLevelEditor(this);
-        Instantiate(prefBackground, Vector3.zero, Quaternion.Euler(0f, 0f, 0f));
+        Instantiate(prefBackground, Vector3.zero, Quaternion.identity);
     }
 
     void Start()
@@ -336,7 +336,7 @@ public class LevelEditor: MonoBehaviour {
     {
         levels.levels.Add(new LevelEditorLevelInfo());
 
-        Button instance = Instantiate(prefButton, Vector3.zero, Quaternion.Euler(0f, 0f, 0f));
+        Button instance = Instantiate(prefButton, Vector3.zero, Quaternion.identity);
         instance.GetComponentInChildren<Text>().text = "Level " + levelsNumber;
         instance.GetComponent<LevelEditorButton>().level = levelsNumber;
         RectTransform t = instance.GetComponent<RectTransform>();
@@ -354,7 +354,7 @@ public class LevelEditor: MonoBehaviour {
         levelsNumber = number;
         for(int i = 1; i <= number; i++)
         {
-            Button instance = Instantiate(prefButton, Vector3.zero, Quaternion.Euler(0f, 0f, 0f));
+            Button instance = Instantiate(prefButton, Vector3.zero, Quaternion.identity);
             instance.GetComponentInChildren<Text>().text = "Level " + (i - 1);
             instance.GetComponent<LevelEditorButton>().level = i - 1;
             RectTransform t = instance.GetComponent<RectTransform>();
@@ -420,7 +420,7 @@ public class LevelEditor: MonoBehaviour {
         {
             // Balls keep the prefab's y position instead of the saved one. Only the saved x is
             // used.
-            BallBehaviour ball = Instantiate(prefBall, new Vector3(settings.position.x, prefBall.transform.position.y, 0f), Quaternion.Euler(0f, 0f, 0f));
+            BallBehaviour ball = Instantiate(prefBall, new Vector3(settings.position.x, prefBall.transform.position.y, 0f), Quaternion.identity);
             ball.enabled = false;
             ball.GetComponent<BallShadow>().ActivateShadow();
             ball.gameObject.GetComponent<Animator>().enabled = false;
@@ -430,7 +430,7 @@ public class LevelEditor: MonoBehaviour {
 
         foreach (SmallBallSerializableSettings settings in levelInfo.smallBalls)
         {
-            SmallBallBehaviour smallBall = Instantiate(prefSmallBall, settings.position, Quaternion.Euler(0f, 0f, 0f));
+            SmallBallBehaviour smallBall = Instantiate(prefSmallBall, settings.position, Quaternion.identity);
             smallBall.trBallTop.GetComponent<SpriteRenderer>().enabled = true;
             smallBall.trBallBottom.GetComponent<SpriteRenderer>().enabled = true;
             smallBall.GetComponent<BallShadow>().ActivateShadow();
@@ -441,7 +441,7 @@ public class LevelEditor: MonoBehaviour {
 
         foreach (AntogonistBallSerializableSettings settings in levelInfo.antogonistBalls)
         {
-            AntogonistBallBehaviour antogonistBall = Instantiate(prefAntogonistBall, settings.position, Quaternion.Euler(0f, 0f, 0f));
+            AntogonistBallBehaviour antogonistBall = Instantiate(prefAntogonistBall, settings.position, Quaternion.identity);
             
             antogonistBall.GetComponent<BallShadow>().ActivateShadow();
             antogonistBall.gameObject.GetComponent<Animator>().enabled = false;
@@ -454,7 +454,7 @@ public class LevelEditor: MonoBehaviour {
             // Instantiate copies the prefab's current field values, so the size is set on the
             // prefab just before each spawn. This also leaves the prefab changed afterwards.
             prefHexHole.size = settings.size;
-            HexHoleBehaviour hexHole = Instantiate(prefHexHole, settings.position, Quaternion.Euler(0f, 0f, 0f));
+            HexHoleBehaviour hexHole = Instantiate(prefHexHole, settings.position, Quaternion.identity);
             hexHole.gameObject.GetComponent<Animator>().SetTrigger("Show");
             hexHole.gameObject.AddComponent<LevelEditorMovableElement>();
             levelElements.Add(hexHole.gameObject);
@@ -465,7 +465,7 @@ public class LevelEditor: MonoBehaviour {
             // Same prefab-mutation approach as for hex holes, so each peg gets its saved timings.
             prefPeg.upFor = settings.upFor;
             prefPeg.downFor = settings.downFor;
-            PegBehaviour peg = Instantiate(prefPeg, settings.position, Quaternion.Euler(0f, 0f, 0f));
+            PegBehaviour peg = Instantiate(prefPeg, settings.position, Quaternion.identity);
             peg.gameObject.GetComponent<Animator>().SetTrigger("Show");
             peg.gameObject.AddComponent<LevelEditorMovableElement>();
             levelElements.Add(peg.gameObject);
@@ -473,7 +473,7 @@ public class LevelEditor: MonoBehaviour {
 
         foreach (HomeHoleSerializableSettings settings in levelInfo.homeHoles)
         {
-            HomeHoleBehaviour homeHole = Instantiate(prefHomeHole, settings.position, Quaternion.Euler(0f, 0f, 0f));
+            HomeHoleBehaviour homeHole = Instantiate(prefHomeHole, settings.position, Quaternion.identity);
             homeHole.gameObject.GetComponent<Animator>().SetTrigger("Show");
             homeHole.gameObject.AddComponent<LevelEditorMovableElement>();
             levelElements.Add(homeHole.gameObject);

@@ -36,7 +36,7 @@ public class LevelEditorPanelElement: MonoBehaviour
 		switch(type)
 		{
 			case LevelEditorElementTypes.SmallBall:
-				smallBall = Instantiate(LevelEditorStatic.getInstance().prefSmallBall, Vector3.zero, Quaternion.Euler (0f, 0f, 0f));
+				smallBall = Instantiate(LevelEditorStatic.getInstance().prefSmallBall, Vector3.zero, Quaternion.identity);
 				smallBall.enabled = false;
 				smallBall.trBallTop.GetComponent<SpriteRenderer>().enabled = true;
 				smallBall.trBallBottom.GetComponent<SpriteRenderer>().enabled = true;
@@ -46,7 +46,7 @@ public class LevelEditorPanelElement: MonoBehaviour
 				LevelEditorStatic.getInstance().levelElements.Add(smallBall.gameObject);
 				break;
 			case LevelEditorElementTypes.AntogonistBall:
-				antogonistBall = Instantiate(LevelEditorStatic.getInstance().prefAntogonistBall, Vector3.zero, Quaternion.Euler (0f, 0f, 0f));
+				antogonistBall = Instantiate(LevelEditorStatic.getInstance().prefAntogonistBall, Vector3.zero, Quaternion.identity);
 				antogonistBall.enabled = false;
 				antogonistBall.GetComponent<BallShadow>().ActivateShadow();
 				antogonistBall.gameObject.GetComponent<Animator>().enabled = false;
@@ -54,7 +54,7 @@ public class LevelEditorPanelElement: MonoBehaviour
 				LevelEditorStatic.getInstance().levelElements.Add(antogonistBall.gameObject);
 				break;
 			case LevelEditorElementTypes.Ball:
-				ball = Instantiate(LevelEditorStatic.getInstance().prefBall, Vector3.zero, Quaternion.Euler (0f, 0f, 0f));
+				ball = Instantiate(LevelEditorStatic.getInstance().prefBall, Vector3.zero, Quaternion.identity);
 				ball.enabled = false;
 				ball.GetComponent<BallShadow>().ActivateShadow();
 				ball.gameObject.GetComponent<Animator>().enabled = false;
@@ -65,21 +65,21 @@ public class LevelEditorPanelElement: MonoBehaviour
 				// The size and timings are set on the shared prefab before Instantiate, because
 				// the copy takes the prefab's values.
 				LevelEditorStatic.getInstance().prefHexHole.size = HexHoleSerializableSettings.HexHoleSize.Simple;
-				hexHole = Instantiate(LevelEditorStatic.getInstance().prefHexHole, Vector3.zero, Quaternion.Euler (0f, 0f, 0f));
+				hexHole = Instantiate(LevelEditorStatic.getInstance().prefHexHole, Vector3.zero, Quaternion.identity);
 				hexHole.gameObject.GetComponent<Animator>().SetTrigger("Show");
 				hexHole.gameObject.AddComponent<LevelEditorMovableElement>();
 				LevelEditorStatic.getInstance().levelElements.Add(hexHole.gameObject);
 				break;
 			case LevelEditorElementTypes.HexHoleMedium:
 				LevelEditorStatic.getInstance().prefHexHole.size = HexHoleSerializableSettings.HexHoleSize.Medium;
-				hexHole = Instantiate(LevelEditorStatic.getInstance().prefHexHole, Vector3.zero, Quaternion.Euler (0f, 0f, 0f));
+				hexHole = Instantiate(LevelEditorStatic.getInstance().prefHexHole, Vector3.zero, Quaternion.identity);
 				hexHole.gameObject.GetComponent<Animator>().SetTrigger("Show");
 				hexHole.gameObject.AddComponent<LevelEditorMovableElement>();
 				LevelEditorStatic.getInstance().levelElements.Add(hexHole.gameObject);
 				break;
 			case LevelEditorElementTypes.HexHoleLarge:
 				LevelEditorStatic.getInstance().prefHexHole.size = HexHoleSerializableSettings.HexHoleSize.Large;
-				hexHole = Instantiate(LevelEditorStatic.getInstance().prefHexHole, Vector3.zero, Quaternion.Euler (0f, 0f, 0f));
+				hexHole = Instantiate(LevelEditorStatic.getInstance().prefHexHole, Vector3.zero, Quaternion.identity);
 				hexHole.gameObject.GetComponent<Animator>().SetTrigger("Show");
 				hexHole.gameObject.AddComponent<LevelEditorMovableElement>();
 				LevelEditorStatic.getInstance().levelElements.Add(hexHole.gameObject);
@@ -89,7 +89,7 @@ public class LevelEditorPanelElement: MonoBehaviour
 				// up for 4 and down for 2.
 				LevelEditorStatic.getInstance().prefPeg.upFor = 3f;
 				LevelEditorStatic.getInstance().prefPeg.downFor = 3f;
-				peg = Instantiate(LevelEditorStatic.getInstance().prefPeg, Vector3.zero, Quaternion.Euler (0f, 0f, 0f));
+				peg = Instantiate(LevelEditorStatic.getInstance().prefPeg, Vector3.zero, Quaternion.identity);
 				peg.gameObject.GetComponent<Animator>().SetTrigger("Show");
 				peg.gameObject.AddComponent<LevelEditorMovableElement>();
 				LevelEditorStatic.getInstance().levelElements.Add(peg.gameObject);
@@ -97,7 +97,7 @@ public class LevelEditorPanelElement: MonoBehaviour
 			case LevelEditorElementTypes.Peg4x2:
 				LevelEditorStatic.getInstance().prefPeg.upFor = 4f;
 				LevelEditorStatic.getInstance().prefPeg.downFor = 2f;
-				peg = Instantiate(LevelEditorStatic.getInstance().prefPeg, Vector3.zero, Quaternion.Euler (0f, 0f, 0f));
+				peg = Instantiate(LevelEditorStatic.getInstance().prefPeg, Vector3.zero, Quaternion.identity);
 				peg.gameObject.GetComponent<Animator>().SetTrigger("Show");
 				peg.gameObject.AddComponent<LevelEditorMovableElement>();
 				LevelEditorStatic.getInstance().levelElements.Add(peg.gameObject);
@@ -105,13 +105,13 @@ public class LevelEditorPanelElement: MonoBehaviour
 			case LevelEditorElementTypes.Peg2x1_5:
 				LevelEditorStatic.getInstance().prefPeg.upFor = 2f;
 				LevelEditorStatic.getInstance().prefPeg.downFor = 1.5f;
-				peg = Instantiate(LevelEditorStatic.getInstance().prefPeg, Vector3.zero, Quaternion.Euler (0f, 0f, 0f));
+				peg = Instantiate(LevelEditorStatic.getInstance().prefPeg, Vector3.zero, Quaternion.identity);
 				peg.gameObject.GetComponent<Animator>().SetTrigger("Show");
 				peg.gameObject.AddComponent<LevelEditorMovableElement>();
 				LevelEditorStatic.getInstance().levelElements.Add(peg.gameObject);
 				break;
 			case LevelEditorElementTypes.HomeHole:
-				homeHole = Instantiate(LevelEditorStatic.getInstance().prefHomeHole, Vector3.zero, Quaternion.Euler (0f, 0f, 0f));
+				homeHole = Instantiate(LevelEditorStatic.getInstance().prefHomeHole, Vector3.zero, Quaternion.identity);
 				homeHole.gameObject.GetComponent<Animator>().SetTrigger("Show");
 				homeHole.gameObject.AddComponent<LevelEditorMovableElement>();
 				LevelEditorStatic.getInstance().levelElements.Add(homeHole.gameObject);

@@ -55,6 +55,7 @@ namespace UnityEngine
         public float z;
 
         public static Quaternion Euler(float x, float y, float z) => new Quaternion { z = z };
+        public static Quaternion identity => new Quaternion();
     }
 
     [Serializable]
