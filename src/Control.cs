@@ -1377,15 +1377,11 @@ public class Control : MonoBehaviour
         //Main menu made with love
         mainMenuMadeWithLoveAnimator.GetComponentInChildren<SpriteRenderer>().color = set.mainMenuMadeWithLoveColor;
         prefMainMenuMadeWithLoveAnimator.GetComponentInChildren<SpriteRenderer>().color = set.mainMenuMadeWithLoveColor;
-        SpriteRenderer tempsr = bigLockAnimator.GetComponent<SpriteRenderer>();
-        Color tempcolor = set.bigLockAndGearColor;
-        gearAnimator.GetComponent<SpriteRenderer>().color = tempcolor;
-        tempsr.color = tempcolor;
+        gearAnimator.GetComponent<SpriteRenderer>().color = set.bigLockAndGearColor;
+        bigLockAnimator.GetComponent<SpriteRenderer>().color = set.bigLockAndGearColor;
 
-        tempsr = prefBigLockAnimator.GetComponent<SpriteRenderer>();
-        tempcolor = set.bigLockAndGearColor;
-        prefGearAnimator.GetComponent<SpriteRenderer>().color = tempcolor;
-        tempsr.color = tempcolor;
+        prefGearAnimator.GetComponent<SpriteRenderer>().color = set.bigLockAndGearColor;
+        prefBigLockAnimator.GetComponent<SpriteRenderer>().color = set.bigLockAndGearColor;
 
         //button with text color
         buttonAudioAnimator.GetComponentInChildren<TeeterButton>().textMesh.color = set.textColor;
@@ -1945,8 +1941,7 @@ public class Control : MonoBehaviour
 
             TextMesh textMesh = buttonUnlockGroup.animations[0].GetComponentInChildren<TextMesh>();
             string localizedPrice = purchaser.GetLocalizedPrice();
-            string toback = result[0];
-            textMesh.text = toback;
+            textMesh.text = result[0];
         }
     }
 

@@ -67,7 +67,7 @@ public class HomeHoleBehaviour : MonoBehaviour {
         // Only entries from above spawn a rotated mask clone; entries from below create none.
         if (d.y > 0) {                                                                                              //if ball fell down from up (don't destroy mask)
             float angle = Mathf.Atan2(d.y, d.x) * Mathf.Rad2Deg;
-            GameObject clone = Instantiate(mask.gameObject, transform.position, Quaternion.Euler(0, 0, angle));
+            Instantiate(mask.gameObject, transform.position, Quaternion.Euler(0, 0, angle));
         }
         ball.transform.parent.GetComponent<BallBehaviour>().inHole = true;
         ControlStatic.getInstance().BallInHomeHole(this);

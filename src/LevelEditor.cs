@@ -134,10 +134,8 @@ public class LevelEditor: MonoBehaviour {
     /// </summary>
     public void ButtonMenu()
     {
-        LevelEditorLevelInfo currentLevelInfo = new LevelEditorLevelInfo();
-        levels.levels[currentLevel] = currentLevelInfo;
-
-        LevelEditorLevelInfo levelInfo = currentLevelInfo;
+        LevelEditorLevelInfo levelInfo = new LevelEditorLevelInfo();
+        levels.levels[currentLevel] = levelInfo;
 
         foreach (GameObject obj in levelElements)
         {
@@ -251,22 +249,19 @@ public class LevelEditor: MonoBehaviour {
     /// </summary>
     void Touch(Vector2 pos)
     {
-        GameObject temp;
-        temp = getObjectByRaycastHit(pos);
+        GameObject hitObject = getObjectByRaycastHit(pos);
 
-        if(temp == null)
+        if(hitObject == null)
         {
             return;
         }
 
-        LevelEditorMovableElement levelEditorMovableElement = temp.GetComponent<LevelEditorMovableElement>();
-        
-        if(levelEditorMovableElement == null)
+        if(hitObject.GetComponent<LevelEditorMovableElement>() == null)
         {
             return;
         }
 
-        target = temp;
+        target = hitObject;
     }
 
     /// <summary>

@@ -62,7 +62,6 @@ public class PlatformBehaviour : MonoBehaviour
             AntogonistBallBehaviour aBBeh;
             BallBehaviour bBeh;
             Rigidbody2D body2;
-            float y;
 
             foreach (var item in ControlStatic.getInstance().balls)
             {
@@ -72,11 +71,10 @@ public class PlatformBehaviour : MonoBehaviour
                 if (sBBeh != null && sBBeh.onPlatform)
                 {
                     body2 = sBBeh.body.GetComponent<Rigidbody2D>();
-                    // Named y but holds the horizontal speed; vertical speed on the platform is
-                    // dropped so balls do not fly off when the tilt stops.
-                    y = body2.velocity.x;
+                    // The vertical speed on the platform is dropped so balls do not fly off when the
+                    // tilt stops.
                     body2.velocity = new Vector2(
-                        y,
+                        body2.velocity.x,
                         0);
                     // Each ball is handled by the first matching behaviour only, checked in small,
                     // antagonist, regular order.
@@ -85,18 +83,16 @@ public class PlatformBehaviour : MonoBehaviour
                 if (aBBeh != null && aBBeh.onPlatform)
                 {
                     body2 = aBBeh.body.GetComponent<Rigidbody2D>();
-                    y = body2.velocity.x;
                     body2.velocity = new Vector2(
-                        y,
+                        body2.velocity.x,
                         0);
                     continue;
                 }
                 if (bBeh != null && bBeh.onPlatform)
                 {
                     body2 = bBeh.body.GetComponent<Rigidbody2D>();
-                    y = body2.velocity.x;
                     body2.velocity = new Vector2(
-                        y,
+                        body2.velocity.x,
                         0);
                     continue;
                 }
@@ -126,7 +122,6 @@ public class PlatformBehaviour : MonoBehaviour
         AntogonistBallBehaviour aBBeh;
         BallBehaviour bBeh;
         float force = 0f;
-        float dForce = 0f;
         // Tapping left pushes the left end, so distances are measured from the right end, which
         // acts as the pivot.
         var Body = tapSide == TapSides.Left ? rightBody.transform : leftBody.transform;
@@ -170,8 +165,7 @@ public class PlatformBehaviour : MonoBehaviour
             }
         }
         // Scale example: a total of 22.2 gives 22.2 / 11.1 * 50 = 100.
-        dForce = force / (9.5f + 1.6f) * 50;
-        return dForce;
+        return force / (9.5f + 1.6f) * 50;
     }
 
     public void FixedMoveRight(float force)
