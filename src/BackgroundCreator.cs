@@ -17,7 +17,7 @@ public class BackgroundCreator : MonoBehaviour
         float screenWidthSize = screenOrtSize / Screen.height * Screen.width;
         int Xcount = (int) (screenWidthSize * PPU / tile.textureRect.width) + 2;
         int Ycount = (int) (screenOrtSize * PPU / tile.textureRect.height) + 2;
-        float size = tile.textureRect.width / PPU;
+        float width = tile.textureRect.width / PPU;
         float height = tile.textureRect.height / PPU;
         gos = new List<GameObject>();
         // go1 is a template that is cloned for each cell and then destroyed.
@@ -32,7 +32,7 @@ public class BackgroundCreator : MonoBehaviour
             for (int j = 0; j < Xcount; j++)
             {
                 // Offsetting by half the grid size centres the tiles around the origin.
-                GameObject go = Instantiate(go1, new Vector3(j * size - ((size * Xcount) / 2f), i * height - ((height * Ycount) / 2f)), Quaternion.identity);
+                GameObject go = Instantiate(go1, new Vector3(j * width - ((width * Xcount) / 2f), i * height - ((height * Ycount) / 2f)), Quaternion.identity);
                 gos.Add(go);
                 go.transform.parent = transform;
             }

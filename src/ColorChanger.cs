@@ -18,9 +18,9 @@ public class ColorChanger : MonoBehaviour
         this.buttons = buttons;
     }
 
-    public void addVideoButtons(List<Button> Videobuttons)
+    public void addVideoButtons(List<Button> videoButtons)
     {
-        videoButtons = Videobuttons;
+        this.videoButtons = videoButtons;
     }
 
     /// <summary>
@@ -38,28 +38,28 @@ public class ColorChanger : MonoBehaviour
         isInit = true;
     }
 
-    public void InitializeVideo(int tmp, bool isIn,bool levelsUnlocked)
+    public void InitializeVideo(int videoIndex, bool isIn,bool levelsUnlocked)
     {
-        Debug.Log("改变gameobj 的颜色值:" + tmp);
+        Debug.Log("改变gameobj 的颜色值:" + videoIndex);
         if (videoButtons == null)
             return;
-        float tmpIn;
+        float alpha;
         // Color alpha above 1 is fully opaque, so 255 just means visible.
         if(isIn == true && levelsUnlocked == false)
         {
-            tmpIn = 255;
+            alpha = 255;
         } else {
-            tmpIn = 0;
+            alpha = 0;
         }
 
-        // Only the button at index tmp can be visible; all others are hidden.
+        // Only the button at index videoIndex can be visible; all others are hidden.
         for (int i = 0; i < videoButtons.Count; i++)
         {
-            if (i == tmp)
+            if (i == videoIndex)
             {
                 videoButtons[i].GetComponent<Image>().color = new Color(videoButtons[i].GetComponent<Image>().color.r,
                videoButtons[i].GetComponent<Image>().color.g,
-               videoButtons[i].GetComponent<Image>().color.b, tmpIn);
+               videoButtons[i].GetComponent<Image>().color.b, alpha);
             }
             else
             {

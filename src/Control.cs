@@ -178,7 +178,7 @@ public class Control : MonoBehaviour
     private AnimationGroup buttonRateGroup;
     private AnimationGroup buttonShareGroup;
     private AnimationGroup buttonGameCenterGroup;
-    private AnimationGroup buttonGameLeaderboard;
+    private AnimationGroup buttonLeaderboardGroup;
 
     [Header("Game Over")] public Animator prefButtonRateAnimator;
     public Animator prefButtonShareAnimator;
@@ -326,7 +326,7 @@ public class Control : MonoBehaviour
         }
     }
 
-    public bool SetIsOpenHomepause
+    public bool IsOpenHomepause
     {
         set { isOpenHomepause = value; }
     }
@@ -488,7 +488,7 @@ public class Control : MonoBehaviour
         buttonRateGroup = new AnimationGroup(0.5f, 0.6f);
         buttonShareGroup = new AnimationGroup(0.6f, 0.5f);
         buttonGameCenterGroup = new AnimationGroup(0.7f, 0.4f);
-        buttonGameLeaderboard = new AnimationGroup(0.8f, 0.3f);
+        buttonLeaderboardGroup = new AnimationGroup(0.8f, 0.3f);
 
         splashGroup.AddAnimation(splashAnimator);
 
@@ -520,7 +520,7 @@ public class Control : MonoBehaviour
         buttonRateGroup.AddAnimation(buttonRateAnimator);
         buttonShareGroup.AddAnimation(buttonShareAnimator);
         buttonGameCenterGroup.AddAnimation(buttonGameCenterAnimator);
-        buttonGameLeaderboard.AddAnimation(buttonLeaderboardAnimator);
+        buttonLeaderboardGroup.AddAnimation(buttonLeaderboardAnimator);
 
         splashController.SetReceivers(this.gameObject, this.gameObject).SetMethodNames("HideSplash", "ShowHome").SetValues(null, null);
         homeController.SetReceivers(this.gameObject, null)
@@ -535,7 +535,7 @@ public class Control : MonoBehaviour
             .AddAnimationGroup(buttonRateGroup)   //反馈评论留言
             .AddAnimationGroup(buttonShareGroup)  //这是分享  
             .AddAnimationGroup(buttonGameCenterGroup)  //ios中心
-             .AddAnimationGroup(buttonGameLeaderboard);   //ios中心
+             .AddAnimationGroup(buttonLeaderboardGroup);   //ios中心
         levelsScreenController.SetReceivers(this.gameObject, this.gameObject).SetMethodNames("SetControlAbility", "ShowHome").SetValues(true, null)
             .AddAnimationGroup(buttonBackGroup)
             .AddAnimationGroup(bigLockGroup)
@@ -685,14 +685,14 @@ public class Control : MonoBehaviour
             }
 
             levelsScreenScrollViewRectTransform.GetComponent<Image>().raycastTarget = false;
-            foreach (var but in levelsScreenButtons)
+            foreach (var button in levelsScreenButtons)
             {
-                but.GetComponent<Text>().raycastTarget = false;
+                button.GetComponent<Text>().raycastTarget = false;
             }
 
-            foreach (var tmp in levelsVideoScreenButtons)
+            foreach (var videoButton in levelsVideoScreenButtons)
             {
-                tmp.GetComponent<Image>().raycastTarget = false;
+                videoButton.GetComponent<Image>().raycastTarget = false;
             }
 
             levelsScreenController.StartTimer(AnimationType.Out);
@@ -705,14 +705,14 @@ public class Control : MonoBehaviour
         if (isIn)
         {
             levelsScreenScrollViewRectTransform.GetComponent<Image>().raycastTarget = true;
-            foreach (var but in levelsScreenButtons)
+            foreach (var button in levelsScreenButtons)
             {
-                but.GetComponent<Text>().raycastTarget = true;
+                button.GetComponent<Text>().raycastTarget = true;
             }
 
-            foreach (var tmp in levelsVideoScreenButtons)
+            foreach (var videoButton in levelsVideoScreenButtons)
             {
-                tmp.GetComponent<Image>().raycastTarget = true;
+                videoButton.GetComponent<Image>().raycastTarget = true;
             }
 
             SetControlAbility(true);
@@ -1039,7 +1039,7 @@ public class Control : MonoBehaviour
     /// </summary>
     public void ReplayGameOverPlay()
     {
-        ExitApp.current.GetIsClickEscapsHomepause = true;
+        ExitApp.current.IsClickEscapsHomepause = true;
         PlayerPrefs.SetInt("Comment", PlayerPrefs.GetInt("Comment") + 1);
         OpenGameOver(false);
         HideGameOverPanel();
@@ -1778,8 +1778,8 @@ public class Control : MonoBehaviour
         HideLevelsScreen(true);
         //展开暂停
         isOpenHomepause = true;
-        ExitApp.current.GetIsOpenExitGame = false;
-        ExitApp.current.GetIsClickEscapsHomepause = true;
+        ExitApp.current.IsOpenExitGame = false;
+        ExitApp.current.IsClickEscapsHomepause = true;
         // Each level start from the level list, Play or replay increases the "Comment" counter.
         // SetIsOpenShowComment offers the rating panel once it reaches 15.
         PlayerPrefs.SetInt("Comment", PlayerPrefs.GetInt("Comment") + 1);
@@ -1876,8 +1876,8 @@ public class Control : MonoBehaviour
 
             ///这个的功能是，进入游戏界面会展开返回界面
             isOpenHomepause = false;
-            ExitApp.current.GetIsOpenExitGame = true;
-            ExitApp.current.GetIsClickEscapsHomepause = false;
+            ExitApp.current.IsOpenExitGame = true;
+            ExitApp.current.IsClickEscapsHomepause = false;
             SetControlAbility(false);
             // Same teardown as LastLevelCompleted. Here the out callback becomes ShowHome, and the
             // counter group is added so it leaves with the level.
@@ -1963,8 +1963,8 @@ public class Control : MonoBehaviour
         HideHome();
         //展开暂停
         isOpenHomepause = true;
-        ExitApp.current.GetIsOpenExitGame = false;
-        ExitApp.current.GetIsClickEscapsHomepause = true;
+        ExitApp.current.IsOpenExitGame = false;
+        ExitApp.current.IsClickEscapsHomepause = true;
     }
 
     #region 结束面板
@@ -1976,11 +1976,11 @@ public class Control : MonoBehaviour
     {
         buttonHomeGroup.Show();
         // Progress is shown against 120 levels, rounded to two places: level 30 gives 25%.
-        float tempComple = (float)System.Math.Round(level / 120.0 * 100, 2);
+        float progress = (float)System.Math.Round(level / 120.0 * 100, 2);
         Logger.LogError("多少进度：" + level / (120.0) * 100 + " , 关卡：" + level);
-        prefGameOverText.text = EntitiesManager.GetLocalizedText("GameOver.message", EntitiesManager.WordCase.None) + tempComple + "%";
+        prefGameOverText.text = EntitiesManager.GetLocalizedText("GameOver.message", EntitiesManager.WordCase.None) + progress + "%";
         isOpenHomepause = false;
-        ExitApp.current.GetIsClickEscapsHomepause = false;
+        ExitApp.current.IsClickEscapsHomepause = false;
 
         //关闭暂停  
         IsOpenPause(0f);
@@ -2000,7 +2000,7 @@ public class Control : MonoBehaviour
         buttonHomeGroup.Show();
         preGameOvePanelCompletedText.text = EntitiesManager.GetLocalizedText("completed", EntitiesManager.WordCase.None);
         isOpenHomepause = false;
-        ExitApp.current.GetIsClickEscapsHomepause = false;
+        ExitApp.current.IsClickEscapsHomepause = false;
         //关闭暂停  
         IsOpenPause(0f);
         preGameOvePanelCompleted.SetActive(true);
@@ -2020,7 +2020,7 @@ public class Control : MonoBehaviour
         {
             buttonHomeGroup.Show();
             isOpenHomepause = false;
-            ExitApp.current.GetIsClickEscapsHomepause = false;
+            ExitApp.current.IsClickEscapsHomepause = false;
             //关闭暂停  
             IsOpenPause(0f);
             prefGameCommentPanel.SetActive(true);
@@ -2110,7 +2110,7 @@ public class Control : MonoBehaviour
         Logger.LogError("进入点击返回键暂停了");
         buttonHomeGroup.Show();
         isOpenHomepause = false;
-        ExitApp.current.GetIsClickEscapsHomepause = false;
+        ExitApp.current.IsClickEscapsHomepause = false;
         prefButtonEscapsHomePause.SetActive(true);
         //关闭暂停  
         IsOpenPause(0f);
@@ -2122,7 +2122,7 @@ public class Control : MonoBehaviour
     public void CloseHomeEscapsPause()
     {
         isOpenHomepause = true;
-        ExitApp.current.GetIsClickEscapsHomepause = true;
+        ExitApp.current.IsClickEscapsHomepause = true;
 
         prefButtonEscapsHomePause.SetActive(false);
         IsOpenPause(1f);

@@ -4,26 +4,26 @@ public class ExitApp : MonoBehaviour {
 
 	public GameObject exitApp = null;
 	public static ExitApp current;
-	private bool IsOpenExitGame;
-	private bool IsClickEscapsHomepause;
+	private bool isOpenExitGame;
+	private bool isClickEscapsHomepause;
 	void Awake(){
 		current = this;
-		IsOpenExitGame = true;
-		IsClickEscapsHomepause =false;
+		isOpenExitGame = true;
+		isClickEscapsHomepause =false;
 	}
-	public bool GetIsOpenExitGame {
-		get{ return IsOpenExitGame; }
-		set{ IsOpenExitGame = value; }
+	public bool IsOpenExitGame {
+		get{ return isOpenExitGame; }
+		set{ isOpenExitGame = value; }
 	}
-	public bool GetIsClickEscapsHomepause {
+	public bool IsClickEscapsHomepause {
 		
-		set{ IsClickEscapsHomepause = value; }
+		set{ isClickEscapsHomepause = value; }
 	}
 	// Update is called once per frame
 	void Update () {
-		// Escape opens the exit prompt while IsOpenExitGame is true; otherwise it asks Control for
+		// Escape opens the exit prompt while isOpenExitGame is true; otherwise it asks Control for
 		// the home pause, but only when that was enabled.
-		if (IsOpenExitGame) {
+		if (isOpenExitGame) {
 			SetExitAPP ();
 		} else {
 			SetClickEscapsHomePause ();
@@ -34,7 +34,7 @@ public class ExitApp : MonoBehaviour {
 	
 	private void SetClickEscapsHomePause(){
 		if (Input.GetKey (KeyCode.Escape)) {
-			if(IsClickEscapsHomepause){
+			if(isClickEscapsHomepause){
 			ControlStatic.getInstance().SetHomePause();
 			}
 			
@@ -48,7 +48,7 @@ public class ExitApp : MonoBehaviour {
 		if (Input.GetKey (KeyCode.Escape)) {
 			
 		
-			ControlStatic.getInstance().SetIsOpenHomepause=false;
+			ControlStatic.getInstance().IsOpenHomepause=false;
 			exitApp.SetActive (true);
 			// Game time stays frozen until NoClose sets it back to 1.
 			Time.timeScale = 0;

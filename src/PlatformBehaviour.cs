@@ -124,7 +124,7 @@ public class PlatformBehaviour : MonoBehaviour
         float force = 0f;
         // Tapping left pushes the left end, so distances are measured from the right end, which
         // acts as the pivot.
-        var Body = tapSide == TapSides.Left ? rightBody.transform : leftBody.transform;
+        var pivot = tapSide == TapSides.Left ? rightBody.transform : leftBody.transform;
 
         foreach (var item in ControlStatic.getInstance().balls)
         {
@@ -137,7 +137,7 @@ public class PlatformBehaviour : MonoBehaviour
                     sBBeh.body.GetComponent<Rigidbody2D>().mass *
                     sBBeh.body.GetComponent<Rigidbody2D>().gravityScale *
                     Physics2D.gravity.y *
-                        Vector2.Distance(Body.position, sBBeh.body.position)
+                        Vector2.Distance(pivot.position, sBBeh.body.position)
                 );
                 continue;
             }
@@ -147,7 +147,7 @@ public class PlatformBehaviour : MonoBehaviour
                     aBBeh.body.GetComponent<Rigidbody2D>().mass *
                     aBBeh.body.GetComponent<Rigidbody2D>().gravityScale *
                     Physics2D.gravity.y *
-                        Vector2.Distance(Body.position, aBBeh.body.position)
+                        Vector2.Distance(pivot.position, aBBeh.body.position)
                 );
 
                 continue;
@@ -158,7 +158,7 @@ public class PlatformBehaviour : MonoBehaviour
                     bBeh.body.GetComponent<Rigidbody2D>().mass *
                     bBeh.body.GetComponent<Rigidbody2D>().gravityScale *
                     Physics2D.gravity.y *
-                        Vector2.Distance(Body.position, bBeh.body.position)
+                        Vector2.Distance(pivot.position, bBeh.body.position)
                 );
 
                 continue;

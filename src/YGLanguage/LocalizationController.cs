@@ -14,9 +14,9 @@ namespace YGLanguage
         /// <summary>
         /// Resets all localizable text and images
         /// </summary>
-        public static void SetLanguage(Internal_Language Language)
+        public static void SetLanguage(Internal_Language language)
         {
-			UnityEngine.Debug.LogError ("开始改变语言了"+Language);
+			UnityEngine.Debug.LogError ("开始改变语言了"+language);
             // A Traditional Chinese system language overrides whatever language was requested.
             if (Application.systemLanguage == SystemLanguage.ChineseTraditional)
             {
@@ -25,7 +25,7 @@ namespace YGLanguage
             }
             else
             {
-                CurrentLanguage = Language;
+                CurrentLanguage = language;
             }
         
 
@@ -44,30 +44,30 @@ namespace YGLanguage
         }
 
         private static Internal_Language GetInternal_Language(){
-            Internal_Language Intenal_Ln = Internal_Language.English;
-            string LN ;
+            Internal_Language language = Internal_Language.English;
+            string languageName ;
 
             // Both branches yield the system language string, so a stored value differing from it
             // is ignored.
             if (PlayerPrefs.GetString("language") == Application.systemLanguage.ToString()){
-                LN = PlayerPrefs.GetString("language");
+                languageName = PlayerPrefs.GetString("language");
             }else{
-                LN = Application.systemLanguage.ToString();
+                languageName = Application.systemLanguage.ToString();
             }
 
             // Only "English" is mapped; any other language also ends as English, and that value is
             // saved.
-            switch (LN)
+            switch (languageName)
             {
                 case "English":
-                    Intenal_Ln = Internal_Language.English;
+                    language = Internal_Language.English;
                     break;
 
                
             }
 
-            PlayerPrefs.SetString("language", Intenal_Ln.ToString());
-            return Intenal_Ln;
+            PlayerPrefs.SetString("language", language.ToString());
+            return language;
         }
 
     }
