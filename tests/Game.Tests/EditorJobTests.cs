@@ -14,7 +14,7 @@ namespace Game.Tests
         private static readonly int[] AllTypes = Enumerable.Range(0, 10).ToArray();
 
         [Fact]
-        public void E1_StartDownloadsTheLevelsOrLogsTheError()
+        public void StartDownloadsTheLevelsOrLogsTheError()
         {
             using LevelServerRun server = new LevelServerRun();
             string output = server.Editor("screen");
@@ -27,7 +27,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void E2_ALevelButtonOpensTheLevelForEditing()
+        public void ALevelButtonOpensTheLevelForEditing()
         {
             using LevelServerRun server = new LevelServerRun();
             string output = server.Editor("click Level 1;wait 0.5;screen");
@@ -45,7 +45,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void E3_PaletteElementsAppearAtTheOrigin()
+        public void PaletteElementsAppearAtTheOrigin()
         {
             using LevelServerRun server = new LevelServerRun();
             string output = server.Editor("click Level 0;wait 0.5;" + Palette(AllTypes) + "screen");
@@ -59,7 +59,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void E4_DraggedElementsFollowTheFingerAndTheTrashcanTakesThem()
+        public void DraggedElementsFollowTheFingerAndTheTrashcanTakesThem()
         {
             using LevelServerRun server = new LevelServerRun();
             string output = server.Editor("click Level 0;wait 0.5;" + Palette(9, 6) + "wait 0.1;drag 375 667 500 900;screen;drag 375 667 375 100;screen");
@@ -72,7 +72,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void E5_MenuRecordsTheLevelAndShowsTheMenu()
+        public void MenuRecordsTheLevelAndShowsTheMenu()
         {
             using LevelServerRun server = new LevelServerRun();
             string output = server.Editor("click Level 0;wait 0.5;" + Palette(2) + "click ButtonMenu;wait 0.5;screen;click Save");
@@ -85,7 +85,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void E6_CreateAddsAnEmptyLevelBelowTheLast()
+        public void CreateAddsAnEmptyLevelBelowTheLast()
         {
             using LevelServerRun server = new LevelServerRun();
             string output = server.Editor("click Create;click Create;screen;click Level 4;wait 0.5;screen");
@@ -98,7 +98,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void E7_SaveUploadsEveryLevelForTheNextStart()
+        public void SaveUploadsEveryLevelForTheNextStart()
         {
             using LevelServerRun server = new LevelServerRun();
             string output = server.Editor("click Create;click Save");

@@ -14,7 +14,7 @@ namespace Game.Tests
         };
 
         [Fact]
-        public void G1_StartShowsTheHomeMenuInTheSystemLanguage()
+        public void StartShowsTheHomeMenuInTheSystemLanguage()
         {
             string output = Run("wait 3;click ButtonSettings;wait 2;screen", env: new Dictionary<string, string> { ["LANG"] = "fr_FR.UTF-8" });
 
@@ -28,7 +28,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G2_PlayBuildsTheSavedLevelAndGivesControl()
+        public void PlayBuildsTheSavedLevelAndGivesControl()
         {
             string output = Run("wait 3;click ButtonPlay;wait 4;screen");
 
@@ -42,7 +42,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G8_LevelsScreenOpensTheSavedLevelsOnly()
+        public void LevelsScreenOpensTheSavedLevelsOnly()
         {
             string output = Run("wait 3;click ButtonLevelsScreen;wait 3;screen;click 2;click ButtonBack;wait 3;screen;"
                 + "click ButtonLevelsScreen;wait 3;click 1;wait 4;screen", DirWithPrefs(new { SavedLevel = 1 }));
@@ -55,7 +55,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G9_VideoUnlocksTheNextLevel()
+        public void VideoUnlocksTheNextLevel()
         {
             string dir = FreshDir();
             string output = Run("wait 3;click ButtonLevelsScreen;wait 3;click Video 1;wait 2;screen", dir);
@@ -67,7 +67,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G10_TheStoreAnswersUnpaid()
+        public void TheStoreAnswersUnpaid()
         {
             string dir = FreshDir();
             string output = Run("wait 3;click ButtonLevelsScreen;wait 3;click ButtonUnlock;screen;click ButtonRemove;click ButtonRestoreIAP", dir);
@@ -81,7 +81,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G11_SettingsSwitchAudioAndOpenPages()
+        public void SettingsSwitchAudioAndOpenPages()
         {
             string output = Run("wait 3;click ButtonSettings;wait 2;click ButtonAudio;click ButtonMoreGames;click ButtonFacebook;click ButtonRate;click ButtonBack;wait 3;screen");
 
@@ -93,7 +93,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G14_HomeTakesTheLevelDown()
+        public void HomeTakesTheLevelDown()
         {
             string output = Run("wait 3;click ButtonPlay;wait 4;click ButtonHome;wait 3;screen");
 
@@ -104,7 +104,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G15_ShareSendsTheClearedLevel()
+        public void ShareSendsTheClearedLevel()
         {
             string output = Run("wait 3;click ButtonShare", DirWithPrefs(new { SavedLevel = 2 }));
 
@@ -112,7 +112,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G16_AchievementsLeaderboardAndTheScoreAtDeath()
+        public void AchievementsLeaderboardAndTheScoreAtDeath()
         {
             string output = Run("wait 3;click ButtonGamecenter;click ButtonLeaderboard;click ButtonPlay;wait 5;click Replay;wait 3", env: DeathLevel());
 
@@ -122,7 +122,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G17_ChineseButtonSwitchesTheTexts()
+        public void ChineseButtonSwitchesTheTexts()
         {
             string output = Run("wait 3;click 中文;wait 1;click ButtonShare;click ButtonPlay;wait 5;screen", env: DeathLevel());
 
@@ -131,7 +131,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G18_AdsOnTheHomeMenuAndTheIncentivizedAd()
+        public void AdsOnTheHomeMenuAndTheIncentivizedAd()
         {
             string output = Run("wait 3;click ButtonWatch");
 

@@ -19,7 +19,7 @@ namespace Game.Tests
         private static LevelEditorLevelInfo Lose() => Level(-3f, 3f, -1f, Simple, -3f, -5.5f);
 
         [Fact]
-        public void G3_HoldingASideRaisesThatEndUntilReleased()
+        public void HoldingASideRaisesThatEndUntilReleased()
         {
             string dir = FreshDir();
             string output = Run("wait 3;click ButtonPlay;wait 4;screen;touch 600 300 0.5;wait 0.2;screen;wait 0.5;screen;touch 100 300 1;screen", dir, "game --force-touch");
@@ -37,7 +37,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G4_PegsGoDownAndUpOnTheirTimers()
+        public void PegsGoDownAndUpOnTheirTimers()
         {
             string output = Run("wait 3;click ButtonPlay;wait 6.5;screen;wait 3;screen", DirWithPrefs(new { SavedLevel = 1 }));
 
@@ -48,7 +48,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G5_BallsOnTheHomeHolesWinUntilTheLastLevel()
+        public void BallsOnTheHomeHolesWinUntilTheLastLevel()
         {
             string dir = FreshDir();
             LevelEditorLevelInfo withSmallBall = Win();
@@ -64,7 +64,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G6_ASkullHoleEndsTheGameAndReplayBringsTheBallBack()
+        public void ASkullHoleEndsTheGameAndReplayBringsTheBallBack()
         {
             string output = Run("wait 3;click ButtonPlay;wait 5;screen;click Replay;wait 2;screen", env: Data(Lose()));
 
@@ -77,7 +77,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G7_TheRatingPanelRecordsTheAnswer()
+        public void TheRatingPanelRecordsTheAnswer()
         {
             string dir = DirWithPrefs(new { Comment = 14 });
             string output = Run("wait 3;click ButtonPlay;wait 5;screen;click ButtonThanksCommment;screen", dir, env: Data(Lose()));
@@ -90,7 +90,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G12_AShakeChangesTheColoursOnceInHalfASecond()
+        public void AShakeChangesTheColoursOnceInHalfASecond()
         {
             string output = Run("wait 3;click ButtonPlay;wait 4;shake;shake;screen;wait 1;shake;screen;wait 1;shake;screen");
 
@@ -103,7 +103,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G13_PausesAndTheExitPrompt()
+        public void PausesAndTheExitPrompt()
         {
             string output = Run("wait 3;key Escape;screen;click NoClose;click ButtonPlay;wait 4;home;screen;click CloseGameHomePause;"
                 + "key Escape;screen;click CloseHomeEscapsPause;screen;click ButtonHome;wait 3;key Escape;click YseExit;screen");
@@ -120,7 +120,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G19_SkipGoesToTheNextLevel()
+        public void SkipGoesToTheNextLevel()
         {
             string output = Run("wait 3;click ButtonPlay;wait 4;click ButtonSkip;wait 4;screen");
 
